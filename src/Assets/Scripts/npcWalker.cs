@@ -1,0 +1,78 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+
+public class npcWalker : MonoBehaviour {
+	
+		public float velocity = 0.03f;
+		
+		public float time = 2.0f;
+
+		public Quaternion newAngle;
+
+		public Component nextScript;
+
+		private bool isWalking;
+
+		private Vector3 direction;
+
+		public bool invert;
+
+		private npcAnimator npcanim;
+
+		void Awake() {
+				npcanim = GetComponent<npcAnimator>();
+		}
+		
+		void FixedUpdate() {
+				if(  enabled == true && isWalking )  {
+		    		gameObject.transform.position += direction * (velocity * Time.deltaTime);
+		}
+		}
+		
+		
+		IEnumerator walkAndStop() {	
+		if(  enabled == true )  {
+				isWalking = true;
+		      direction = gameObject.transform.TransformDirection(Vector3.forward);
+		      yield return new WaitForSeconds(time);
+		      isWalking = false;
+		      
+		      if( nextScript.GetType().ToString().ToLower() == "npccroucher" ) {
+		      	((npcCroucher)nextScript).enabled=true;
+		      	((npcCroucher)nextScript).enableMe();
+		      }else if( nextScript.GetType().ToString().ToLower() == "npcwalker" ) {
+		      	((npcWalker)nextScript).enabled=true;
+		      	((npcWalker)nextScript).enableMe();
+		      }else if( nextScript.GetType().ToString().ToLower() == "npcrunner" ) {
+		      	((npcRunner)nextScript).enabled=true;
+		      	((npcRunner)nextScript).enableMe();
+		      }else if( nextScript.GetType().ToString().ToLower() == "npcidleshooting" ) {
+		      	((npcIdleShooting)nextScript).enabled=true;
+		      	((npcIdleShooting)nextScript).enableMe();
+		      }
+		      
+		      gameObject.transform.Rotate(newAngle.x,newAngle.y,newAngle.z);
+		      		
+		      enabled = false;	
+		}
+    }
+    
+    public void enableMe() {
+    		StopAllCoroutines ();
+			 Debug.Log( "enableMe npcwalker" );
+	    npcanim.setAnim("walking",invert);
+		    
+		    StartCoroutine("walkAndStop");
+    }
+    
+    void onActivation() {
+    		
+    		if (enabled == true) {
+    		StopAllCoroutines ();
+   		 npcanim.setAnim("walking",invert);
+	    StartCoroutine("walkAndStop");
+		  }
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class AudioModeScript : MonoBehaviour 
+{
+	private const int SILENCE = 0;
+	private const int FULL = 1;
+	
+	// Use this for initialization
+	void Start () 
+	{
+			
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{	
+		
+	}
+	
+	public void volumeSilence()
+	{
+		AudioListener.volume = 0;
+	}
+	
+	public void restartVolume()
+	{
+		AudioListener.volume = 1;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CamaraScripts : MonoBehaviour {
+	public void desactivateGameObject(string gameObject){
+		GameObject.Find(gameObject).active = false;
+	}
+}

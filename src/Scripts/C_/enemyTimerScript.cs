@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class enemyTimerScript : MonoBehaviour {
+	
+	public GameObject[] clockLayers = new GameObject[9];
+	public float size = 0.4f;
+	int prevText;
+	
+	public Vector3 initPosition;
+	public Vector3 awayPosition;
+		
+	public void createTimer(GameObject npc) {
+		gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+		
+		setClockLayer(0);
+	}
+	
+	public void updateTimer(float curTime, float maxTime, out int percent) {
+		gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+		var newPercent = (curTime * 100)/maxTime;
+		var newClockLayer = (int)(newPercent / 10);
+		if (prevText != newClockLayer) {			// just in case there is a change in the text
+			setClockLayer(newClockLayer);
+			prevText = newClockLayer;
+		}
+		percent = (int)(100 - newPercent);
+	}
+	
+	// clockLayers is set from editor by hand
+	void setClockLayer(int unit) {
+		for (int i = 0; i < clockLayers.Length; i++) {
+			clockLayers[i].transform.localPosition = awayPosition;
+		}
+		clockLayers[unit].transform.localPosition = initPosition;
+	}
+}
