@@ -17,7 +17,7 @@ public class StepSoundSelector : MonoBehaviour {
 		_breathingSound = _config.avatarScript.breathingSound;
 	}
 	
-	void FixedUpdate() {
+	void Update() {
 		if (playing) {
 			if (_config.isPaused) {
 				print("pauseo pasos");

@@ -1,0 +1,55 @@
+// The start: builds the page's URL, loads a level and plays the commands read from standard input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+string level = "Menu";
+List<string> pairs = new List<string>();
+for (int i = 0; i < args.Length; i++) {
+	if (args[i] == "--level" && i + 1 < args.Length) { level = args[++i]; }
+	else if (args[i].Contains('=')) { pairs.Add(args[i]); }
+}
+if (pairs.Count == 0) { pairs.AddRange(new[] { "lang=es", "promo=true" }); }
+Application.absoluteURL = new Uri(Path.Combine(Levels.WebRoot, "game.unity3d")).AbsoluteUri + "?" + string.Join("&", pairs);
+Host.SetScreen(800, 600);
+Levels.Register();
+Host.LoadLevel(level);
+Host.Frame();
+
+float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+string line;
+while ((line = Console.ReadLine()) != null) {
+	string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+	if (w.Length == 0) { continue; }
+	if (w[0] == "quit") { break; }
+	Console.WriteLine("> " + line.Trim());
+	switch (w[0]) {
+		case "wait": Host.Run(F(w[1])); break;
+		case "click": Host.Click(F(w[1]), F(w[2])); Host.Frame(); break;
+		case "drag": Host.Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); Host.Frame(); break;
+		case "key": Host.Press(w[1]); Host.Frame(); break;
+		case "type": Host.Type(line.Trim().Substring(5)); Host.Frame(); break;
+		case "look": Look(); break;
+		default: Console.WriteLine("commands: wait S, click X Y, drag X1 Y1 X2 Y2, key NAME, type TEXT, look, quit"); break;
+	}
+}
+
+static void Look() {
+	Console.WriteLine("level " + Application.loadedLevelName);
+	foreach (GUITexture g in Host.Live<GUITexture>()) {
+		Console.WriteLine("  texture " + g.name + ": " + (g.texture != null ? g.texture.name : "-") + " a=" + g.color.a.ToString("0.00"));
+	}
+	foreach (GuiControl c in Host.Controls) { Console.WriteLine("  " + c); }
+	Camera cam = Camera.main;
+	if (cam == null) { return; }
+	foreach (Collider c in Host.Live<Collider>()) {
+		Vector3 center = c is BoxCollider ? ((BoxCollider)c).center : c is SphereCollider ? ((SphereCollider)c).center : Vector3.zero;
+		Vector3 p = cam.WorldToScreenPoint(c.transform.TransformPoint(center));
+		if (p.z <= 0 || p.x < 0 || p.x >= Screen.width || p.y < 0 || p.y >= Screen.height) { continue; }
+		Transform parent = c.transform.parent;
+		Console.WriteLine("  collider " + (parent != null ? parent.name + "/" : "") + c.name + " tag=" + c.tag + " click " + Math.Round(p.x) + " " + Math.Round(Screen.height - p.y));
+	}
+}
