@@ -17,6 +17,14 @@ public static class Levels {
 		}
 	}
 
+	// The page's start: the player's URL with the page parameters as its query, the levels, the first level.
+	public static void Start(string level, string query) {
+		Application.absoluteURL = new Uri(Path.Combine(WebRoot, "game.unity3d")).AbsoluteUri + (query.Length > 0 ? "?" + query : "");
+		Host.SetScreen(800, 600);
+		Register();
+		Host.LoadLevel(level);
+	}
+
 	public static void Register() {
 		Host.RegisterLevel("Menu", Menu);
 		Host.RegisterLevel("placas", () => Placas(false));
@@ -36,11 +44,10 @@ public static class Levels {
 	}
 	static Texture2D Tex(string name, int w = 800, int h = 600) { return new Texture2D(w, h) { name = name }; }
 	static AudioClip Clip(string name, float length = 1) { return new AudioClip(name, length); }
-	static T Box<T>(GameObject go, float cx, float cy, float cz, float sx, float sy, float sz) where T : Collider {
-		T c = go.AddComponent<T>();
-		if (c is BoxCollider) { BoxCollider b = c as BoxCollider; b.center = new Vector3(cx, cy, cz); b.size = new Vector3(sx, sy, sz); }
-		else { SphereCollider s = c as SphereCollider; s.center = new Vector3(cx, cy, cz); s.radius = sx; }
-		return c;
+	static void Box(GameObject go, float cx, float cy, float cz, float sx, float sy, float sz) {
+		BoxCollider b = go.AddComponent<BoxCollider>();
+		b.center = new Vector3(cx, cy, cz);
+		b.size = new Vector3(sx, sy, sz);
 	}
 	static Rigidbody Body(GameObject go, bool kinematic, bool gravity = true) {
 		Rigidbody r = go.AddComponent<Rigidbody>();
@@ -178,14 +185,14 @@ public static class Levels {
 		enemyTimerScript timer = prefabs.enemyTimer.AddComponent<enemyTimerScript>();
 		timer.initPosition = new Vector3(0, 2.3f, 0);
 		timer.awayPosition = new Vector3(0, -100, 0);
-		timer.clockLayers = new GameObject[10];
+		timer.clockLayers = new GameObject[9];
 		for (int i = 0; i < timer.clockLayers.Length; i++) { timer.clockLayers[i] = Obj("clock" + i, prefabs.enemyTimer); }
 		prefabs.shoot_model = Obj("enemyBullet", holder);
 		prefabs.shoot_model.AddComponent<enemyBulletScript>();
 		GameObject ragdoll = Obj("ragdoll", holder);
 		ragdoll.layer = 2;
 		Body(ragdoll, false);
-		Box<BoxCollider>(ragdoll, 0, 1, 0, 0.6f, 1.8f, 0.4f);
+		Box(ragdoll, 0, 1, 0, 0.6f, 1.8f, 0.4f);
 		ragdoll.AddComponent<AudioSource>();
 		ragdoll.AddComponent<npcRagDollScript>();
 		ragdoll.AddComponent<npcFallSoundScript>();
@@ -213,7 +220,7 @@ public static class Levels {
 		GameObject vase = Obj("vase", scene1, 0, -1.2f, 9);
 		vase.tag = "Breakable";
 		Body(vase, true);
-		Box<BoxCollider>(vase, 0, 0, 0, 0.4f, 0.6f, 0.4f);
+		Box(vase, 0, 0, 0, 0.4f, 0.6f, 0.4f);
 		vase.AddComponent<BreakableObject>();
 		Obj("fixed", vase);
 		Obj("broken", vase).active = false;
@@ -222,14 +229,14 @@ public static class Levels {
 		for (int i = 0; i < 3; i++) {
 			GameObject bottle = Obj("bottle" + i, target, 0.6f * (i - 1), 0, 0);
 			Body(bottle, true);
-			Box<BoxCollider>(bottle, 0, 0, 0, 0.3f, 0.5f, 0.3f);
+			Box(bottle, 0, 0, 0, 0.3f, 0.5f, 0.3f);
 			bottle.AddComponent<npcRagDollScript>();
 		}
 
 		GameObject optional1 = Obj("optional1", current);
 		GameObject hostage = Obj("hostage", optional1, -1, -1.5f, 11);
 		hostage.tag = "Hostage";
-		Box<BoxCollider>(hostage, 0, 0.9f, 0, 0.6f, 1.8f, 0.4f);
+		Box(hostage, 0, 0.9f, 0, 0.6f, 1.8f, 0.4f);
 		hostage.AddComponent<hostageScript>();
 		PowerUp("shotgun", "ShootGun", optional1, -3, 1);
 		PowerUp("medicKit", "MedicKit", optional1, 0, 1.5f);
@@ -243,7 +250,7 @@ public static class Levels {
 		kick.nextScript = Idle<npcCroucher>(kicker);
 		GameObject crate = Obj("crate", scene2, -3.2f, -1.1f, 10);
 		Body(crate, false, false);
-		Box<BoxCollider>(crate, 0, 0, 0, 0.8f, 0.8f, 0.8f);
+		Box(crate, 0, 0, 0, 0.8f, 0.8f, 0.8f);
 		invColliderScript prop = crate.AddComponent<invColliderScript>();
 		prop.movement = new Vector3(-4, 2, 0);
 		prop.time = 2;
@@ -260,10 +267,10 @@ public static class Levels {
 
 		GameObject scene3 = Obj("scene3", current);
 		GameObject boss = Enemy("boss", scene3, 0, 10, 180, clips, doll);
-		boss.GetComponent<npcScript>().health = 3;
+		boss.GetComponent<npcScript>().health = 300;
 		bossAIScript ai = boss.AddComponent<bossAIScript>();
 		ai.forcedStates = new int[0];
-		ai.velocity = 0.4f;
+		ai.velocity = 0.2f;
 
 		GameObject saved = Obj("unDestroyedObjets");
 		ScoreSaveScript scoreSave = Obj("scoreSave", saved).AddComponent<ScoreSaveScript>();
@@ -275,19 +282,19 @@ public static class Levels {
 		// The house: parts that the rail shows and hides, a wall behind the scenes, the floor under them.
 		GameObject house = Obj("house");
 		GameObject hall = Obj("hall", house);
-		Box<BoxCollider>(Obj("wall", hall, 0, 0, 20), 0, 0, 0, 40, 20, 1);
+		Box(Obj("wall", hall, 0, 0, 20), 0, 0, 0, 40, 20, 1);
 		GameObject curtain = Obj("curtain", hall, 6.5f, 0, 12);
 		curtain.tag = "Wood";
-		Box<BoxCollider>(curtain, 0, 0, 0, 1, 4, 0.2f);
+		Box(curtain, 0, 0, 0, 1, 4, 0.2f);
 		GameObject table = Obj("table", Obj("kitchen", house), -6, -1, 14);
 		table.tag = "Wood";
-		Box<BoxCollider>(table, 0, 0, 0, 2, 1, 1);
-		Box<BoxCollider>(Obj("floor", null, 0, -2, 10), 0, 0, 0, 40, 1, 40);
+		Box(table, 0, 0, 0, 2, 1, 1);
+		Box(Obj("floor", null, 0, -2, 10), 0, 0, 0, 40, 1, 40);
 		GameObject tweaker = Obj("PerformanceTweaker");
 		tweaker.AddComponent<PerformanceTweaker>();
-		Obj("lamp1", tweaker, -3, 4, 8).AddComponent<Light>().shadows = LightShadows.Hard;
-		Obj("lamp2", tweaker, 3, 4, 14).AddComponent<Light>().shadows = LightShadows.Hard;
-		GameObject radio = Obj("radio", null, 5, 0, 15);
+		Obj("lamp1", tweaker).AddComponent<Light>().shadows = LightShadows.Hard;
+		Obj("lamp2", tweaker).AddComponent<Light>().shadows = LightShadows.Hard;
+		GameObject radio = Obj("radio");
 		radio.AddComponent<AudioSource>();
 		AudioSpawnerScript radioSpawner = radio.AddComponent<AudioSpawnerScript>();
 		radioSpawner.delay = 1;
@@ -363,10 +370,12 @@ public static class Levels {
 		e.AddComponent<npcTimerScript>().timeSpeed = 0.04f;
 		GameObject head = Obj("head", e);
 		head.tag = "Blood";
-		Box<SphereCollider>(head, 0, 1.7f, 0, 0.2f, 0, 0);
+		SphereCollider skull = head.AddComponent<SphereCollider>();
+		skull.center = new Vector3(0, 1.7f, 0);
+		skull.radius = 0.2f;
 		GameObject body = Obj("body", e);
 		body.tag = "Blood";
-		Box<BoxCollider>(body, 0, 0.75f, 0, 0.6f, 1.3f, 0.4f);
+		Box(body, 0, 0.75f, 0, 0.6f, 1.3f, 0.4f);
 		Animation anim = Obj("mesh", e).AddComponent<Animation>();
 		foreach (AnimationClip clip in clips) { anim.AddClip(clip, clip.name); }
 		Obj("WPIVOT", e, 0.3f, 1.3f, 0.3f);
@@ -386,7 +395,7 @@ public static class Levels {
 		GameObject go = Obj(name, scene, x, y, 10);
 		go.tag = tag;
 		Body(go, true);
-		Box<BoxCollider>(go, 0, 0, 0, 0.5f, 0.5f, 0.5f);
+		Box(go, 0, 0, 0, 0.5f, 0.5f, 0.5f);
 		go.AddComponent<AudioSource>();
 		go.AddComponent<MeshRenderer>();
 	}

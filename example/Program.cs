@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 
 CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -13,10 +12,7 @@ for (int i = 0; i < args.Length; i++) {
 	else if (args[i].Contains('=')) { pairs.Add(args[i]); }
 }
 if (pairs.Count == 0) { pairs.AddRange(new[] { "lang=es", "promo=true" }); }
-Application.absoluteURL = new Uri(Path.Combine(Levels.WebRoot, "game.unity3d")).AbsoluteUri + "?" + string.Join("&", pairs);
-Host.SetScreen(800, 600);
-Levels.Register();
-Host.LoadLevel(level);
+Levels.Start(level, string.Join("&", pairs));
 Host.Frame();
 
 float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -46,6 +42,7 @@ static void Look() {
 	Camera cam = Camera.main;
 	if (cam == null) { return; }
 	foreach (Collider c in Host.Live<Collider>()) {
+		if (c.gameObject.layer == 2) { continue; }
 		Vector3 center = c is BoxCollider ? ((BoxCollider)c).center : c is SphereCollider ? ((SphereCollider)c).center : Vector3.zero;
 		Vector3 p = cam.WorldToScreenPoint(c.transform.TransformPoint(center));
 		if (p.z <= 0 || p.x < 0 || p.x >= Screen.width || p.y < 0 || p.y >= Screen.height) { continue; }

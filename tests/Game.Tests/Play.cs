@@ -1,0 +1,45 @@
+// Test helper: starts the example's levels in a fresh world, as the page would, and plays a player's input.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play {
+	public static StringWriter Output;
+
+	// A fresh world (one page load) on the level, with the page parameters of the query.
+	public static void Start(string level, string query = "lang=es&promo=true") {
+		Host.Reset();
+		typeof(PELVAVIOParameters).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Output = new StringWriter();
+		Console.SetOut(Output);
+		Levels.Start(level, query);
+		Host.Frame();
+	}
+
+	public static string Log { get { return Output.ToString(); } }
+
+	public static GuiControl Control(string text) {
+		return Host.Controls.Find(c => c.Text == text);
+	}
+
+	// Waits until the control shows (plates slide their buttons in), then clicks its middle.
+	public static void Click(string text) {
+		for (int i = 0; i < 500 && (i == 0 || Control(text) == null || Control(text).Rect.y + 10 > Screen.height); i++) { Host.Frame(); }
+		Rect r = Control(text).Rect;
+		Host.Click(r.x + r.width / 2, r.y + r.height / 2);
+		Host.Frame();
+	}
+
+	// Runs frames until the level is loaded and started.
+	public static void UntilLevel(string level, float seconds = 10) {
+		for (int i = 0; i < seconds / Host.FrameTime && Application.loadedLevelName != level; i++) { Host.Frame(); }
+		Host.Frame();
+	}
+
+	public static T Find<T>(string name) where T : Component {
+		return GameObject.Find(name).GetComponent<T>();
+	}
+}
