@@ -25,6 +25,13 @@ public static class Levels {
 		Host.LoadLevel(level);
 	}
 
+	// Where the main camera sees a collider's centre: GUI point (top-left origin) and depth.
+	public static Vector3 ScreenPoint(Collider c) {
+		Vector3 center = c is BoxCollider ? ((BoxCollider)c).center : ((SphereCollider)c).center;
+		Vector3 p = Camera.main.WorldToScreenPoint(c.transform.TransformPoint(center));
+		return new Vector3(p.x, Screen.height - p.y, p.z);
+	}
+
 	public static void Register() {
 		Host.RegisterLevel("Menu", Menu);
 		Host.RegisterLevel("placas", () => Placas(false));

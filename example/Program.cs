@@ -43,10 +43,9 @@ static void Look() {
 	if (cam == null) { return; }
 	foreach (Collider c in Host.Live<Collider>()) {
 		if (c.gameObject.layer == 2) { continue; }
-		Vector3 center = c is BoxCollider ? ((BoxCollider)c).center : c is SphereCollider ? ((SphereCollider)c).center : Vector3.zero;
-		Vector3 p = cam.WorldToScreenPoint(c.transform.TransformPoint(center));
+		Vector3 p = Levels.ScreenPoint(c);
 		if (p.z <= 0 || p.x < 0 || p.x >= Screen.width || p.y < 0 || p.y >= Screen.height) { continue; }
 		Transform parent = c.transform.parent;
-		Console.WriteLine("  collider " + (parent != null ? parent.name + "/" : "") + c.name + " tag=" + c.tag + " click " + Math.Round(p.x) + " " + Math.Round(Screen.height - p.y));
+		Console.WriteLine("  collider " + (parent != null ? parent.name + "/" : "") + c.name + " tag=" + c.tag + " click " + Math.Round(p.x) + " " + Math.Round(p.y));
 	}
 }

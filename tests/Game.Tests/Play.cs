@@ -39,6 +39,16 @@ static class Play {
 		Host.Frame();
 	}
 
+	// Clicks where the camera sees the collider of an object, named as a path from a live object ("walker/head").
+	public static void Shoot(string path) {
+		string[] names = path.Split('/');
+		Transform t = GameObject.Find(names[0]).transform;
+		for (int i = 1; i < names.Length; i++) { t = t.Find(names[i]); }
+		Vector3 p = Levels.ScreenPoint(t.GetComponent<Collider>());
+		Host.Click(p.x, p.y);
+		Host.Frame();
+	}
+
 	public static T Find<T>(string name) where T : Component {
 		return GameObject.Find(name).GetComponent<T>();
 	}
