@@ -57,7 +57,7 @@ public class GameUiTests {
 		Host.Run(1);
 		GuiControl menu = Styled("menu_ingame");
 		Host.Click(menu.Rect.x + 5, menu.Rect.y + 5);
-		Host.Frame();
+		Host.Run(0.04f);
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Screen.showCursor);
 		Assert.Equal(new[] { "CONTINUAR", "HOW TO PLAY", "SONIDO ON/OFF", "SALIR" }, MenuTexts());
@@ -70,7 +70,8 @@ public class GameUiTests {
 		Host.Run(3);
 		Assert.Equal(new[] { "CONTINUAR" }, MenuTexts());
 		Assert.True(Play.Find<GUITexture>("MenuInGame").color.a > 0.4f);
-		Play.Click(MenuTexts()[0] == "CONTINUAR" ? "CONTINUAR" : null, onScreen: true);
+		GuiControl back = Host.Controls.Find(c => c.Text == "CONTINUAR" && c.Rect.x < Screen.width);
+		Host.Click(back.Rect.x + 5, back.Rect.y + 5);
 		Host.Run(3);
 		Assert.Equal(4, MenuTexts().Count);
 		Play.Click("CONTINUAR");
@@ -83,5 +84,169 @@ public class GameUiTests {
 		Play.Click("YES");
 		Play.UntilLevel("lose");
 		Assert.Equal("lose", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TimeStopsWhilePausedAndRunsAgainOnContinue() {
+		Play.Start("game");
+		Host.Run(1);
+		Pause();
+		float time = Time.time, rail = Rail.time;
+		Host.Run(1);
+		Assert.Equal(time, Time.time);
+		Assert.Equal(rail, Rail.time);
+		Assert.True(Config.isPaused);
+		Pause();
+		Host.Run(0.5f);
+		Assert.Equal(time + 0.5f, Time.time, 2);
+		Assert.True(Rail.time > rail);
+		Assert.False(Config.isPaused);
+	}
+
+	[Fact]
+	public void SalirThenNoOrTheMenuKeyReturnsToTheMenu() {
+		Play.Start("game");
+		Host.Run(0.5f);
+		Pause();
+		Play.Click("SALIR");
+		Assert.Empty(MenuTexts());
+		Play.Click("NO");
+		Assert.Equal(4, MenuTexts().Count);
+		Play.Click("SALIR");
+		Pause();
+		Assert.Equal(4, MenuTexts().Count);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Equal("game", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void InGameMenuShowsThePageLanguageTexts() {
+		string[][] texts = {
+			new[] { "es", "SEGUIR JUGANDO", "CÓMO JUGAR", "SONIDO ON/OFF", "SALIR", "¿DESEA SALIR DEL JUEGO?", "SÍ", "NO" },
+			new[] { "pt", "CONTINUAR JOGANDO", "COMO JOGAR", "SOM ON/OFF", "SAIR", "DESEJA SAIR DO JOGO?", "SIM", "NÃO" } };
+		foreach (string[] lang in texts) {
+			Play.Start("Menu", "lang=" + lang[0] + "&promo=false");
+			Host.Run(0.2f);
+			Host.LoadLevel("game");
+			Host.Run(0.5f);
+			Pause();
+			Assert.Equal(lang[1..5], MenuTexts());
+			Play.Click(lang[4]);
+			Assert.NotNull(Play.Control(lang[5]));
+			Assert.NotNull(Play.Control(lang[6]));
+			Play.Click(lang[7]);
+			Assert.Equal(lang[1..5], MenuTexts());
+		}
+	}
+
+	[Fact]
+	public void StepsSoundsAlongTheRailMusicOneShotAndRagdollSounds() {
+		Play.Start("game");
+		AudioSource steps = Play.Find<AudioSource>("StepsSounds");
+		Host.Run(1);
+		Assert.Equal("snd_stepWalk", steps.clip.name);
+		Assert.Contains("[sound] StepsSounds: snd_stepWalk", Play.Log);
+		Assert.Contains("[sound] Music1: suspense.ogg", Play.Log);
+		Assert.DoesNotContain("snd_radio", Play.Log);
+		Host.Run(2.5f);
+		Assert.Contains("[sound] radio: snd_radio", Play.Log);
+		Assert.Null(GameObject.Find("radio"));
+		Play.Shoot("walker/body");
+		Host.Run(1);
+		Assert.Matches(@"\[sound\] ragdoll\(Clone\): snd_npcDies0[12]", Play.Log);
+		Assert.Contains("[sound] ragdoll(Clone): snd_npcFall01", Play.Log);
+		RideTo(4.5f);
+		Assert.Contains("[sound] BreathingSound: snd_breathing", Play.Log);
+		Assert.Contains("[sound] Music2: action.ogg", Play.Log);
+		RideTo(7.5f);
+		Assert.Equal("snd_stepTile", steps.clip.name);
+		RideTo(11.5f);
+		Assert.Contains("[sound] Music1: actionsuspense.ogg", Play.Log);
+		Assert.Equal("snd_fall", steps.clip.name);
+		RideTo(12.5f);
+		Assert.False(steps.isPlaying);
+		Play.UntilLevel("win");
+		Host.Run(0.5f);
+		Assert.Contains("[sound] GUI: win.ogg", Play.Log);
+	}
+
+	[Fact]
+	public void StepsPauseWithTheGameAndGoOnWhenItContinues() {
+		Play.Start("game");
+		Host.Run(0.5f);
+		AudioSource steps = Play.Find<AudioSource>("StepsSounds");
+		Assert.True(steps.isPlaying);
+		Pause();
+		Assert.False(steps.isPlaying);
+		Play.Click("CONTINUAR");
+		Host.Frame();
+		Assert.True(steps.isPlaying);
+	}
+
+	[Fact]
+	public void CrossfadePicksTheTrackAndAlternatesTheSources() {
+		Play.Start("game");
+		musicManager music = Play.Find<musicManager>("Avatar");
+		Host.Run(1.5f);
+		Assert.Same(music.music1, music.currentSource);
+		Assert.Equal("suspense.ogg", music.music1.clip.name);
+		Assert.True(music.music1.volume >= 1);
+		Host.Run(2);
+		Assert.Same(music.music2, music.currentSource);
+		Assert.Equal("action.ogg", music.music2.clip.name);
+		Assert.True(music.music2.isPlaying);
+		Assert.False(music.music1.isPlaying);
+		Assert.True(music.music1.volume <= 0);
+		music.musicCrossfade("accsus");
+		Host.Run(1.5f);
+		Assert.Same(music.music1, music.currentSource);
+		Assert.Equal("actionsuspense.ogg", music.music1.clip.name);
+		Assert.False(music.music2.isPlaying);
+		music.musicCrossfade("sus");
+		Assert.Same(music.music2, music.currentSource);
+		Assert.Equal("suspense.ogg", music.music2.clip.name);
+	}
+
+	static bool[] Tweaks() {
+		return new[] { Config.shouldDisplayDecals, Play.Find<ColorCorrectionEffect>("Avatar").enabled, Play.Find<SSAOEffect>("Avatar").enabled,
+			Play.Find<Light>("lamp1").shadows != LightShadows.None && Play.Find<Light>("lamp2").shadows != LightShadows.None };
+	}
+
+	[Fact]
+	public void SlowFramesSwitchOffDecalsEffectsAndShadows() {
+		Play.Start("game");
+		Host.Run(5);
+		Assert.Equal(new[] { true, true, true, true }, Tweaks());
+		Config.deltaTolerance = 0.01f;
+		Host.Run(2);
+		Assert.Equal(new[] { false, false, false, false }, Tweaks());
+	}
+
+	[Fact]
+	public void TweakerGoesDecalsThenEffectsThenShadowsAfterThreeSecondsEveryHalfSecond() {
+		Play.Start("game");
+		Config.deltaTolerance = 0.01f;
+		Host.Run(2.9f);
+		Assert.Equal(new[] { true, true, true, true }, Tweaks());
+		Host.Run(0.25f);
+		Assert.Equal(new[] { false, true, true, true }, Tweaks());
+		Host.Run(0.5f);
+		Assert.Equal(new[] { false, false, false, true }, Tweaks());
+		Host.Run(0.5f);
+		Assert.Equal(new[] { false, false, false, false }, Tweaks());
+	}
+
+	[Fact]
+	public void RailHidesAndShowsTheKitchenAndHidesTheCurtain() {
+		Play.Start("game");
+		Host.Run(1);
+		Assert.NotNull(GameObject.Find("kitchen"));
+		Assert.Null(GameObject.Find("table"));
+		Assert.NotNull(GameObject.Find("curtain"));
+		RideTo(4.5f);
+		Assert.Null(GameObject.Find("curtain"));
+		Assert.Null(GameObject.Find("table"));
+		RideTo(7.5f);
+		Assert.NotNull(GameObject.Find("table"));
 	}
 }

@@ -86,7 +86,7 @@ public class npcScript : MonoBehaviour {
 			   //copio las posiciones del ragdoll con el original
 				CopyTransformsRecurse (transform, _newragdoll, "Blood");
 				//el ragdoll es destruido luego de un tiempo
-				Destroy (_newragdoll, ragdollTime);
+				Destroy (_newragdoll.gameObject, ragdollTime);
 			}else{
 				print("ERROR: RAGDOLL NO DEFINIDO");	
 			}    		

@@ -46,7 +46,7 @@ public class CurrentSceneScript : MonoBehaviour {
 	
 	public void activate(string scene,bool mustDestroyPrev){
 		_config.shouldDisplayDamageEffect = true;
-		if(mustDestroyPrev) Destroy(currentScene);
+		if(mustDestroyPrev && currentScene != null) Destroy(currentScene.gameObject);
 		
 		
 		foreach ( DictionaryEntry child in scenesDictionary)
@@ -86,7 +86,7 @@ public class CurrentSceneScript : MonoBehaviour {
 					}
 				}
 				
-				Destroy(optionalScene,time);
+				Destroy(optionalScene.gameObject,time);
 			}
 		}
 	}
