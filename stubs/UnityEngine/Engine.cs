@@ -46,8 +46,8 @@ namespace UnityEngine {
 	}
 
 	public static class Screen {
-		public static int width { get; internal set; }
-		public static int height { get; internal set; }
+		public static int width { get; internal set; } = 800;
+		public static int height { get; internal set; } = 600;
 		public static bool showCursor = true;
 	}
 
@@ -86,7 +86,6 @@ namespace UnityEngine {
 	// The host's side: levels, frames and the player's input.
 	public static class Host {
 		public const float FrameTime = 0.02f;
-		public static int Exceptions;
 		public static List<GuiControl> Controls { get { return GUI.recorded; } }
 
 		public static void Reset() {
@@ -106,7 +105,6 @@ namespace UnityEngine {
 			AudioListener.volume = 1;
 			Screen.showCursor = true;
 			Application.loadedLevelName = null;
-			Exceptions = 0;
 			SetScreen(800, 600);
 		}
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
@@ -207,7 +205,7 @@ namespace UnityEngine {
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb == null || mb.awoken || building > 0 || !c.gameObject.live || c.destroyed) { return; }
 			mb.awoken = true;
-			Invoke(mb, "Awake", null, false);
+			Invoke(mb, "Awake", null);
 		}
 
 		internal static void ActiveChanged(GameObject go) {
@@ -322,14 +320,14 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in Behaviours()) {
 				if (!b.started && !b.destroyed && b.gameObject.live) {
 					b.started = true;
-					Invoke(b, "Start", null, false);
+					Invoke(b, "Start", null);
 				}
 			}
 		}
 
 		internal static void Call(string message) {
 			foreach (MonoBehaviour b in Behaviours()) {
-				if (b.started && b.enabled && !b.destroyed && b.gameObject.live) { Invoke(b, message, null, false); }
+				if (b.started && b.enabled && !b.destroyed && b.gameObject.live) { Invoke(b, message, null); }
 			}
 		}
 
@@ -359,7 +357,7 @@ namespace UnityEngine {
 		}
 
 		// Calls a message on a behaviour; a method that returns IEnumerator starts as a coroutine.
-		internal static bool Invoke(MonoBehaviour b, string name, object value, bool message) {
+		internal static bool Invoke(MonoBehaviour b, string name, object value) {
 			MethodInfo m = FindMethod(b.GetType(), name);
 			if (m == null) { return false; }
 			try {
@@ -372,7 +370,6 @@ namespace UnityEngine {
 		}
 
 		internal static void Report(Exception e) {
-			Host.Exceptions++;
 			string at = e.StackTrace == null ? "" : e.StackTrace.Split('\n')[0].Trim();
 			Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + " " + at);
 		}

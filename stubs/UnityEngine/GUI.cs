@@ -26,10 +26,8 @@ namespace UnityEngine {
 
 	public class GUIContent {
 		public string text = "";
-		public Texture image;
-		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
-		public GUIContent(GUIContent src) { text = src.text; image = src.image; }
+		public GUIContent(GUIContent src) { text = src.text; }
 	}
 
 	public class GUIStyle {
@@ -72,7 +70,7 @@ namespace UnityEngine {
 				owner = b;
 				fieldIndex = 0;
 				angle = 0;
-				World.Invoke(b, "OnGUI", null, false);
+				World.Invoke(b, "OnGUI", null);
 			}
 			if (e.type == EventType.repaint) { recorded = drawing; }
 			Event.current = null;
@@ -91,7 +89,7 @@ namespace UnityEngine {
 		}
 		public static void Label(Rect position, string text) { Record("Label", position, text, null, null); }
 		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, style, null); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, content.text, style, content.image); }
+		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, content.text, style, null); }
 		public static void Box(Rect position, string text) { Record("Box", position, text, null, null); }
 		public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, text, style, null); }
 		public static void Box(Rect position, Texture image) { Record("Box", position, null, null, image); }

@@ -92,7 +92,6 @@ namespace UnityEngine {
 		public AnimationState this[string name] {
 			get { AnimationState s; return states.TryGetValue(name, out s) ? s : null; }
 		}
-		public bool isPlaying { get { return playing != null; } }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation) {
 			AnimationState s = this[animation];

@@ -50,7 +50,6 @@ namespace UnityEngine {
 		public int layer;
 		readonly Transform _transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			_transform = new Transform();
@@ -60,7 +59,6 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return _transform; } }
-		public GameObject gameObject { get { return this; } }
 		internal bool live { get { return !destroyed && activeSelf && (_transform.parent == null || _transform.parent.gameObject.live); } }
 
 		public bool active {
@@ -103,7 +101,7 @@ namespace UnityEngine {
 			bool received = false;
 			if (live) {
 				foreach (Component c in components.ToArray()) {
-					if (c is MonoBehaviour && !c.destroyed) { received |= World.Invoke((MonoBehaviour)c, methodName, value, true); }
+					if (c is MonoBehaviour && !c.destroyed) { received |= World.Invoke((MonoBehaviour)c, methodName, value); }
 				}
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver) {
@@ -211,14 +209,8 @@ namespace UnityEngine {
 		}
 
 		public Transform Find(string name) {
-			Transform t = this;
-			foreach (string part in name.Split('/')) {
-				Transform found = null;
-				foreach (Transform c in t.children) { if (c.name == part && !c.destroyed) { found = c; break; } }
-				if (found == null) { return null; }
-				t = found;
-			}
-			return t;
+			foreach (Transform c in children) { if (c.name == name && !c.destroyed) { return c; } }
+			return null;
 		}
 		public Transform FindChild(string name) { return Find(name); }
 		public int GetChildCount() { return children.Count; }
