@@ -53,7 +53,7 @@ public class EndTests {
 	}
 
 	static string FieldText(int field) { return Host.Controls.Find(c => c.Kind == "TextField" && c.Rect.x == At[field][0] && c.Rect.y == At[field][1]).Text; }
-	static GuiControl Label(string start) { return Host.Controls.Find(c => c.Kind == "Label" && c.Text.StartsWith(start)); }
+	static string[] Labels() { return Host.Controls.FindAll(c => c.Kind == "Label").ConvertAll(c => c.Text).ToArray(); }
 	static ScoreSaveScript Score { get { return Play.Find<ScoreSaveScript>("scoreSave"); } }
 
 	// Menu with the page's promo, then the game: a headshot and a miss (half the shots hit).
@@ -71,11 +71,14 @@ public class EndTests {
 	[Fact]
 	public void LoseShowsScoreAndEffectivenessThenContinuarLoadsTheFormWithPromo() {
 		PlayHalfHits(true);
-		Host.LoadLevel("lose");
+		Host.Press("menu");
+		Host.Frame();
+		Play.Click("SALIR");
+		Play.Click("SÍ");
+		Play.UntilLevel("lose");
 		Host.Run(0.2f);
 		Assert.True(Score.score > 0);
-		Assert.Equal(Score.score + " PTS", Label("").Text);
-		Assert.Equal("EFECTIVIDAD\n50 %", Label("EFECTIVIDAD").Text);
+		Assert.Equal(new[] { Score.score + " PTS", "EFECTIVIDAD\n50 %" }, Labels());
 		Assert.Contains("[sound] GUI: lose.ogg", Play.Log);
 		Play.Click("CONTINUAR");
 		Play.UntilLevel("form");
@@ -88,8 +91,7 @@ public class EndTests {
 		Host.LoadLevel("win");
 		Host.Run(0.2f);
 		Assert.True(Score.score > 0);
-		Assert.Equal(Score.score + 50 * 50 + " PTS", Label("").Text);
-		Assert.Equal("EFECTIVIDAD\n50 %", Label("EFECTIVIDAD").Text);
+		Assert.Equal(new[] { Score.score + 50 * 50 + " PTS", "EFECTIVIDAD\n50 %" }, Labels());
 		Play.Click("CONTINUAR");
 		Play.UntilLevel("Menu");
 		Assert.Equal("Menu", Application.loadedLevelName);
@@ -102,8 +104,7 @@ public class EndTests {
 			Host.Run(0.2f);
 			Host.LoadLevel(level);
 			Host.Run(0.2f);
-			Assert.Equal("0 PTS", Label("").Text);
-			Assert.Equal("EFECTIVIDAD\n0 %", Label("EFECTIVIDAD").Text);
+			Assert.Equal(new[] { "0 PTS", "EFECTIVIDAD\n0 %" }, Labels());
 		}
 	}
 
@@ -113,11 +114,16 @@ public class EndTests {
 		Form();
 		Fill();
 		Host.Click(319 + 5, 134 + 5);
+		Host.Frame();
 		Host.Click(197 + 122 * 2 + 5, 261 + 5);
 		Host.Frame();
+		Host.Click(256 + 5, 390 + 5);
+		Host.Frame();
+		Assert.Matches(@"\[page\] window\.open\('file:.*/game/es/tools/data/terms\.pdf'\)", Play.Log);
 		Assert.Equal("JUAN", FieldText(0));
 		Play.Click("ENVIAR DATOS");
-		string key = BitConverter.ToString(new HMACSHA1(Encoding.UTF8.GetBytes("YOUR_GAME_CODE")).ComputeHash(Encoding.UTF8.GetBytes("juan|perez|000"))).Replace("-", "").ToLower();
+		byte[] hash = new HMACSHA1(Encoding.UTF8.GetBytes("YOUR_GAME_CODE")).ComputeHash(Encoding.UTF8.GetBytes("juan|perez|000"));
+		string key = BitConverter.ToString(hash).Replace("-", "").ToLower();
 		Assert.Contains("entry: name=juan lastname=perez gender=f birthdate=5/6/1990 email=juan@mail.com phone=555 phone2=666 country=chile state=bs as"
 			+ " city=lomas cablecompany=cable agreeterms=true points=000 key=" + key + " suscribe=false", Play.Log);
 		Play.UntilLevel("Menu");

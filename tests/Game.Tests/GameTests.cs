@@ -133,12 +133,14 @@ public class GameTests {
 	public void ShotgunFiresFivePelletsAndFallsBackToThePistolWhenEmpty() {
 		AtScene1();
 		Avatar.switchToShootGun();
-		Play.Shoot("wall");
+		Host.Click(400, 120);
+		Host.Frame();
 		Assert.Equal(5, Host.Live<decalDestroyScript>().Count);
 		Assert.Equal(9, Avatar.currentSGBullets);
 		Host.Run(0.6f);
 		Avatar.currentSGBullets = 1;
-		Play.Shoot("wall");
+		Host.Click(400, 120);
+		Host.Frame();
 		Assert.Equal(0, Avatar.weaponMode);
 		Assert.Equal(6, Avatar.currentBullets);
 	}

@@ -70,8 +70,7 @@ public class GameUiTests {
 		Host.Run(3);
 		Assert.Equal(new[] { "CONTINUAR" }, MenuTexts());
 		Assert.True(Play.Find<GUITexture>("MenuInGame").color.a > 0.4f);
-		GuiControl back = Host.Controls.Find(c => c.Text == "CONTINUAR" && c.Rect.x < Screen.width);
-		Host.Click(back.Rect.x + 5, back.Rect.y + 5);
+		Play.Click("CONTINUAR");
 		Host.Run(3);
 		Assert.Equal(4, MenuTexts().Count);
 		Play.Click("CONTINUAR");

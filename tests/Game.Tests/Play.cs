@@ -25,10 +25,11 @@ static class Play {
 		return Host.Controls.Find(c => c.Text == text);
 	}
 
-	// Waits until the control shows (plates slide their buttons in), then clicks its middle.
+	// Waits until the control is on screen (plates slide their buttons in), then clicks its middle.
 	public static void Click(string text) {
-		for (int i = 0; i < 500 && (i == 0 || Control(text) == null || Control(text).Rect.y + 10 > Screen.height); i++) { Host.Frame(); }
-		Rect r = Control(text).Rect;
+		System.Predicate<GuiControl> shown = c => c.Text == text && c.Rect.x + 10 <= Screen.width && c.Rect.y + 10 <= Screen.height;
+		for (int i = 0; i < 500 && (i == 0 || !Host.Controls.Exists(shown)); i++) { Host.Frame(); }
+		Rect r = Host.Controls.Find(shown).Rect;
 		Host.Click(r.x + r.width / 2, r.y + r.height / 2);
 		Host.Frame();
 	}
