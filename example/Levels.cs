@@ -74,16 +74,22 @@ public static class Levels {
 	static void Menu() {
 		GameObject prefabs = Obj("Prefabs");
 		prefabs.active = false;
-		GameObject startUp = Obj("StartUp", prefabs);
-		startUp.AddComponent<Parameters>();
-		startUp.AddComponent<TextureLoader>();
-		startUp.AddComponent<LocalizationScript>();
-		Obj("MainObjects").AddComponent<createMainObjects>().startupPrefab = startUp;
+		Obj("MainObjects").AddComponent<createMainObjects>().startupPrefab = StartUp(prefabs);
 		Obj("Audio").AddComponent<AudioSource>();
 		Plate<CoverScript>("Cover", Tex("cover")).mainMenuSkin = new GUISkin();
 	}
 
+	// The page's parameters, the texture loader and the texts: the Menu's prefab, and an object of level intro.
+	static GameObject StartUp(GameObject parent) {
+		GameObject startUp = Obj("StartUp", parent);
+		startUp.AddComponent<Parameters>();
+		startUp.AddComponent<TextureLoader>();
+		startUp.AddComponent<LocalizationScript>();
+		return startUp;
+	}
+
 	static void Placas(bool intro) {
+		if (intro) { StartUp(null); }
 		GUISkin skin = new GUISkin();
 		PlacasScript placas = Obj("Placas").AddComponent<PlacasScript>();
 		placas.textureHTP = new[] { Tex("htp_es"), Tex("htp_pt") };

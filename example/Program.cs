@@ -9,6 +9,7 @@ string level = "Menu";
 List<string> pairs = new List<string>();
 for (int i = 0; i < args.Length; i++) {
 	if (args[i] == "--level" && i + 1 < args.Length) { level = args[++i]; }
+	else if (args[i] == "--frame" && i + 1 < args.Length) { Host.FrameTime = float.Parse(args[++i]); }
 	else if (args[i].Contains('=')) { pairs.Add(args[i]); }
 }
 if (pairs.Count == 0) { pairs.AddRange(new[] { "lang=es", "promo=true" }); }

@@ -85,7 +85,7 @@ namespace UnityEngine {
 
 	// The host's side: levels, frames and the player's input.
 	public static class Host {
-		public const float FrameTime = 0.02f;
+		public static float FrameTime = 0.02f;
 		public static List<GuiControl> Controls { get { return GUI.recorded; } }
 
 		public static void Reset() {
@@ -97,6 +97,7 @@ namespace UnityEngine {
 			World.building = 0;
 			Time.time = Time.deltaTime = Time.timeSinceLevelLoad = 0;
 			Time.timeScale = 1;
+			FrameTime = 0.02f;
 			Input.down.Clear();
 			Input.mousePosition = Vector3.zero;
 			GUI.recorded = new List<GuiControl>();

@@ -115,14 +115,12 @@ public class FrontEndTests {
 
 	[Fact]
 	public void IntroContinuarShowsTheLoader() {
-		Play.Start("Menu");
-		Host.Frame();
-		Host.LoadLevel("intro");
-		Host.Frame();
+		Play.Start("intro");
 		Assert.Equal("intro", Play.Find<GUITexture>("HowToPlay").texture.name);
 		Play.Click("CONTINUAR");
-		Host.Run(1.5f);
-		Assert.Contains("LoaderScript", Play.Log);
+		Play.UntilLevel("game");
+		Assert.Contains("LoaderScript 3 / 3", Play.Log);
+		Assert.Equal("game", Application.loadedLevelName);
 	}
 
 	// The loader waits for every texture; meanwhile it shows the percentage and the chat.
