@@ -22,6 +22,13 @@ public static class Levels {
 		Application.absoluteURL = new Uri(Path.Combine(WebRoot, "game.unity3d")).AbsoluteUri + (query.Length > 0 ? "?" + query : "");
 		Host.SetScreen(800, 600);
 		Register();
+		// Every start runs as from the Menu: StartUp is made from its prefab and reads the page, then the texts load.
+		if (!string.Equals(level, "Menu", StringComparison.OrdinalIgnoreCase)) {
+			GameObject prefabs = Obj("Prefabs");
+			prefabs.active = false;
+			UnityEngine.Object.Instantiate(StartUp(prefabs)).name = "StartUp";
+			Host.Frame();
+		}
 		Host.LoadLevel(level);
 	}
 
@@ -41,6 +48,7 @@ public static class Levels {
 		Host.RegisterLevel("win", () => End<WinScript>("win.ogg"));
 		Host.RegisterLevel("form", Form);
 		Host.RegisterLevel("popup", () => Obj("popup").AddComponent<PopupExample>());
+		Host.RegisterLevel("outdoor", Outdoor);
 	}
 
 	static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0) {
@@ -79,7 +87,7 @@ public static class Levels {
 		Plate<CoverScript>("Cover", Tex("cover")).mainMenuSkin = new GUISkin();
 	}
 
-	// The page's parameters, the texture loader and the texts: the Menu's prefab, and an object of level intro.
+	// The page's parameters, the texture loader and the texts: the Menu's prefab.
 	static GameObject StartUp(GameObject parent) {
 		GameObject startUp = Obj("StartUp", parent);
 		startUp.AddComponent<Parameters>();
@@ -89,7 +97,6 @@ public static class Levels {
 	}
 
 	static void Placas(bool intro) {
-		if (intro) { StartUp(null); }
 		GUISkin skin = new GUISkin();
 		PlacasScript placas = Obj("Placas").AddComponent<PlacasScript>();
 		placas.textureHTP = new[] { Tex("htp_es"), Tex("htp_pt") };
@@ -198,7 +205,7 @@ public static class Levels {
 		enemyTimerScript timer = prefabs.enemyTimer.AddComponent<enemyTimerScript>();
 		timer.initPosition = new Vector3(0, 2.3f, 0);
 		timer.awayPosition = new Vector3(0, -100, 0);
-		timer.clockLayers = new GameObject[9];
+		timer.clockLayers = new GameObject[10];
 		for (int i = 0; i < timer.clockLayers.Length; i++) { timer.clockLayers[i] = Obj("clock" + i, prefabs.enemyTimer); }
 		prefabs.shoot_model = Obj("enemyBullet", holder);
 		prefabs.shoot_model.AddComponent<enemyBulletScript>();
@@ -272,9 +279,13 @@ public static class Levels {
 		GameObject spawnerObj = Obj("npcSpawner", scene2);
 		npcSpawnerScript spawner = spawnerObj.AddComponent<npcSpawnerScript>();
 		GameObject gunman1 = Enemy("gunman1", spawnerObj, 1.5f, 10, 180, clips, doll);
-		gunman1.AddComponent<npcIdleShooting>().forcedStates = new int[0];
+		npcIdleShooting aimsUp = gunman1.AddComponent<npcIdleShooting>();
+		aimsUp.forcedStates = new[] { 1 };
+		aimsUp.IdleState = 0;
 		GameObject gunman2 = Enemy("gunman2", spawnerObj, 3.5f, 12, 180, clips, doll);
-		gunman2.AddComponent<npcCroucher>().forcedStates = new int[0];
+		npcCroucher hidesLeft = gunman2.AddComponent<npcCroucher>();
+		hidesLeft.forcedStates = new[] { 1, 3 };
+		hidesLeft.HideState = 0;
 		spawner.foes = new[] { gunman1, gunman2 };
 		spawner.times = new[] { 0.5f, 1.5f };
 
@@ -352,17 +363,28 @@ public static class Levels {
 	static AnimationClip Rail() {
 		AnimationClip rail = new AnimationClip("MoV_CAM", 13);
 		object[] events = {
-			0f, "startSteps", "walk", 0.2f, "musicCrossfade", "sus", 0.5f, "HideScene", "Kitchen",
+			0f, "startSteps", "walk", 0.2f, "musicCrossfade", "sus", 0.5f, "HideScene", "Kitchen", 1.2f, "startSteps", "carpet", 1.6f, "startSteps", "stair",
 			2f, "musicCrossfade", "acc", 2f, "actionScene", "scene1", 2f, "createActionScene", "scene1", 2.1f, "createOptionalActionScene", "optional1",
-			4f, "desactivateGameObject", "curtain", 4f, "startSteps", "run",
-			5f, "actionScene", "scene2", 5f, "createActionScene", "scene2",
-			7f, "ShowScene", "kitchen", 7f, "startSteps", "tiles", 8f, "musicCrossfade", "accsus",
-			9f, "actionScene", "scene3", 9f, "createActionScene", "scene3",
+			3f, "startSteps", "concrete", 4f, "desactivateGameObject", "curtain", 4f, "startSteps", "run", 4.5f, "startSteps", "runwood",
+			5f, "actionScene", "scene2", 5f, "createActionScene", "scene2", 6f, "startSteps", "runtile",
+			7f, "ShowScene", "kitchen", 7f, "startSteps", "tiles", 8f, "musicCrossfade", "accsus", 8.5f, "startSteps", "metal",
+			9f, "actionScene", "scene3", 9f, "createActionScene", "scene3", 10.5f, "startSteps", "lockeddoor",
 			11f, "fallSound", null, 12f, "stopStepsSounds", null, 13f, "callWin", null };
 		for (int i = 0; i < events.Length; i += 3) {
 			rail.AddEvent(new AnimationEvent { time = (float)events[i], functionName = (string)events[i + 1], stringParameter = (string)events[i + 2] });
 		}
 		return rail;
+	}
+
+	// outdoor: the outdoor clip plays by itself; its event at the end calls loadNextScene.
+	static void Outdoor() {
+		GameObject outdoor = Obj("Outdoor");
+		outdoor.AddComponent<OutDoorScript>();
+		AnimationClip clip = new AnimationClip("outdoor", 5);
+		clip.AddEvent(new AnimationEvent { time = 5, functionName = "loadNextScene" });
+		Animation animation = outdoor.AddComponent<Animation>();
+		animation.AddClip(clip, clip.name);
+		animation.Play();
 	}
 
 	static GameObject Emitter(string name, GameObject holder, bool particles) {
@@ -390,6 +412,7 @@ public static class Levels {
 		body.tag = "Blood";
 		Box(body, 0, 0.75f, 0, 0.6f, 1.3f, 0.4f);
 		Animation anim = Obj("mesh", e).AddComponent<Animation>();
+		anim.wrapMode = WrapMode.Loop;
 		foreach (AnimationClip clip in clips) { anim.AddClip(clip, clip.name); }
 		Obj("WPIVOT", e, 0.3f, 1.3f, 0.3f);
 		return e;

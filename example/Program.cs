@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -41,12 +42,36 @@ static void Look() {
 	}
 	foreach (GuiControl c in Host.Controls) { Console.WriteLine("  " + c); }
 	Camera cam = Camera.main;
-	if (cam == null) { return; }
-	foreach (Collider c in Host.Live<Collider>()) {
+	foreach (Collider c in cam != null ? Host.Live<Collider>() : new List<Collider>()) {
 		if (c.gameObject.layer == 2) { continue; }
 		Vector3 p = Levels.ScreenPoint(c);
 		if (p.z <= 0 || p.x < 0 || p.x >= Screen.width || p.y < 0 || p.y >= Screen.height) { continue; }
-		Transform parent = c.transform.parent;
-		Console.WriteLine("  collider " + (parent != null ? parent.name + "/" : "") + c.name + " tag=" + c.tag + " click " + Math.Round(p.x) + " " + Math.Round(p.y));
+		Console.WriteLine("  collider " + Named(c) + " tag=" + c.tag + " click " + Math.Round(p.x) + " " + Math.Round(p.y));
 	}
+	Console.WriteLine("  cursor " + (Screen.showCursor ? "shown" : "hidden"));
+	foreach (Animation a in Host.Live<Animation>()) {
+		if (Host.Playing(a) != null) { Console.WriteLine("  animation " + Named(a) + ": " + Host.Playing(a)); }
+	}
+	foreach (enemyTimerScript t in Host.Live<enemyTimerScript>()) {
+		int layer = Array.FindIndex(t.clockLayers, l => l.transform.localPosition == t.initPosition);
+		Console.WriteLine("  clock " + Named(t) + ": layer " + layer);
+	}
+	foreach (AudioSource s in Host.Live<AudioSource>()) {
+		if (s.isPlaying) { Console.WriteLine("  playing " + s.name + ": " + s.clip.name + " volume " + s.volume.ToString("0.00")); }
+	}
+	foreach (MonoBehaviour e in Host.Live<MonoBehaviour>().FindAll(b => b is SSAOEffect || b is ColorCorrectionEffect)) {
+		Console.WriteLine("  effect " + e.GetType().Name + " " + (e.enabled ? "on" : "off"));
+	}
+	foreach (Light l in Host.Live<Light>()) { Console.WriteLine("  light " + l.name + ": shadows " + l.shadows); }
+	SortedDictionary<string, int> clones = new SortedDictionary<string, int>();
+	foreach (Transform t in Host.Live<Transform>()) {
+		if (t.name.EndsWith("(Clone)")) { clones[t.name] = clones.GetValueOrDefault(t.name) + 1; }
+	}
+	if (clones.Count > 0) { Console.WriteLine("  clones " + string.Join(", ", clones.Select(c => c.Key + " x" + c.Value))); }
+}
+
+// An object's name with its parent's, as "walker/head".
+static string Named(Component c) {
+	Transform parent = c.transform.parent;
+	return (parent != null ? parent.name + "/" : "") + c.name;
 }

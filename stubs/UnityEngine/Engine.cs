@@ -19,14 +19,12 @@ namespace UnityEngine {
 		internal bool done, waitFixed;
 		internal float wakeTime;
 		internal int lastFrame;
-		internal Coroutine waitFor;
 
-		internal bool Ready { get { return !done && !waitFixed && Time.time >= wakeTime && (waitFor == null || waitFor.done) && lastFrame < World.frame; } }
+		internal bool Ready { get { return !done && !waitFixed && Time.time >= wakeTime && lastFrame < World.frame; } }
 
 		internal void Step() {
 			lastFrame = World.frame;
 			waitFixed = false;
-			waitFor = null;
 			bool more;
 			try { more = routine.MoveNext(); }
 			catch (Exception e) { World.Report(e); more = false; }
@@ -34,7 +32,6 @@ namespace UnityEngine {
 			object y = routine.Current;
 			if (y is WaitForSeconds) { wakeTime = Time.time + ((WaitForSeconds)y).seconds; }
 			else if (y is WaitForFixedUpdate) { waitFixed = true; }
-			else if (y is Coroutine) { waitFor = (Coroutine)y; }
 		}
 	}
 
@@ -95,6 +92,7 @@ namespace UnityEngine {
 			World.pendingLevel = null;
 			World.pendingEvents.Clear();
 			World.building = 0;
+			World.fixedTime = 0;
 			Time.time = Time.deltaTime = Time.timeSinceLevelLoad = 0;
 			Time.timeScale = 1;
 			FrameTime = 0.02f;
@@ -115,7 +113,11 @@ namespace UnityEngine {
 		public static void Run(float seconds) {
 			for (int i = 0; i < Math.Round(seconds / FrameTime); i++) { Frame(); }
 		}
-		public static void Press(string button) { World.pendingButtons.Add(button); }
+		// A key press; Backspace also reaches the focused text field.
+		public static void Press(string button) {
+			World.pendingButtons.Add(button);
+			if (button == "Backspace") { Type("\b"); }
+		}
 		public static void Click(float x, float y) { Drag(x, y, x, y); }
 		public static void Drag(float x1, float y1, float x2, float y2) {
 			World.pendingButtons.Add("Fire1");
@@ -123,7 +125,12 @@ namespace UnityEngine {
 			World.pendingEvents.Add(new Event { type = EventType.mouseDown, mousePosition = new Vector2(x1, y1) });
 			World.pendingEvents.Add(new Event { type = EventType.mouseUp, mousePosition = new Vector2(x2, y2) });
 		}
-		public static void Type(string text) { World.pendingEvents.Add(new Event { type = EventType.keyDown, character = text }); }
+		public static void Type(string text) {
+			foreach (char c in text) { World.pendingEvents.Add(new Event { type = EventType.keyDown, character = c.ToString() }); }
+		}
+
+		// The clip that an animation is playing, or null.
+		public static string Playing(Animation a) { return a.playing != null ? a.playing.clip.name : null; }
 
 		public static List<T> Live<T>() where T : Component {
 			List<T> list = new List<T>();
@@ -141,11 +148,14 @@ namespace UnityEngine {
 			Input.down = World.pendingButtons;
 			World.pendingButtons = new HashSet<string>();
 			World.Starts();
-			if (Time.timeScale > 0) {
+			// As many fixed steps as the frame's game time holds, with their own deltaTime.
+			World.fixedTime += Time.deltaTime;
+			for (Time.deltaTime = World.FixedStep; World.fixedTime >= World.FixedStep - 1e-5f; World.fixedTime -= World.FixedStep) {
 				World.Call("FixedUpdate");
-				Physics.Step(Time.deltaTime);
+				Physics.Step(World.FixedStep);
 				World.Coroutines(true);
 			}
+			Time.deltaTime = FrameTime * Time.timeScale;
 			World.Call("Update");
 			World.Coroutines(false);
 			foreach (Animation a in Live<Animation>()) { a.Advance(Time.deltaTime); }
@@ -170,6 +180,8 @@ namespace UnityEngine {
 		internal static readonly List<Event> pendingEvents = new List<Event>();
 		internal static HashSet<string> pendingButtons = new HashSet<string>();
 		internal static string pendingLevel;
+		internal const float FixedStep = 0.02f;
+		internal static float fixedTime;
 		internal static int building, frame;
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 

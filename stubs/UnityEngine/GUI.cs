@@ -5,12 +5,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum EventType { mouseDown, mouseUp, keyDown, repaint }
-	public enum FocusType { Passive, Keyboard }
+	public enum FocusType { Passive }
 
 	public class Event {
 		public EventType type;
 		public Vector2 mousePosition;
 		internal string character;
+		internal bool used;
 		public static Event current { get; internal set; }
 		public EventType GetTypeForControl(int controlID) { return type; }
 	}
@@ -73,11 +74,19 @@ namespace UnityEngine {
 				World.Invoke(b, "OnGUI", null);
 			}
 			if (e.type == EventType.repaint) { recorded = drawing; }
+			if (e.type == EventType.mouseUp) { GUIUtility.hotControl = 0; }
 			Event.current = null;
 		}
 
+		// The press goes to the first control drawn under it (the hot control); on release only that control fires, if the point is still inside it.
 		static bool Clicked(Rect r) {
-			return Event.current.type == EventType.mouseUp && r.Contains(Event.current.mousePosition);
+			int id = GUIUtility.GetControlID(0, FocusType.Passive);
+			Event e = Event.current;
+			if (e.type == EventType.mouseDown && !e.used && r.Contains(e.mousePosition)) {
+				GUIUtility.hotControl = id;
+				e.used = true;
+			}
+			return e.type == EventType.mouseUp && GUIUtility.hotControl == id && r.Contains(e.mousePosition);
 		}
 		static void Record(string kind, Rect r, string text, GUIStyle style, Texture tex) {
 			drawing.Add(new GuiControl { Kind = kind, Rect = r, Text = text, Style = style == null ? null : style.name, Texture = tex == null ? null : tex.name, Angle = angle });
@@ -101,12 +110,13 @@ namespace UnityEngine {
 			Record("TextField", position, text, null, null);
 			int index = fieldIndex++;
 			Event e = Event.current;
-			if (e.type == EventType.mouseDown && position.Contains(e.mousePosition)) {
+			Clicked(position);
+			if (e.type == EventType.mouseDown && GUIUtility.hotControl == GUIUtility.lastID) {
 				focusOwner = owner;
 				focusIndex = index;
 			}
 			else if (e.type == EventType.keyDown && focusOwner == owner && focusIndex == index) {
-				text += e.character;
+				text = e.character != "\b" ? text + e.character : text.Length > 0 ? text.Substring(0, text.Length - 1) : text;
 			}
 			return maxLength >= 0 && text.Length > maxLength ? text.Substring(0, maxLength) : text;
 		}

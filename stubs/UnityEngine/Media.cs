@@ -22,10 +22,10 @@ namespace UnityEngine {
 		float startedAt, pausedAt;
 
 		// A clip of no known length (a stream) plays until it is stopped.
-		public bool isPlaying { get { return playing && (loop || clip == null || clip.length <= 0 || Time.time - startedAt < clip.length); } }
+		public bool isPlaying { get { return playing && clip != null && (loop || clip.length <= 0 || Time.time - startedAt < clip.length); } }
 
 		internal static void Sound(string source, AudioClip clip) {
-			if (clip != null) { Console.WriteLine("[sound] " + source + ": " + clip.name); }
+			if (clip != null) { Console.WriteLine("[sound] " + source + ": " + clip.name + (AudioListener.volume == 0 ? " (muted)" : "")); }
 		}
 		public void Play() {
 			if (clip == null) { return; }
@@ -46,7 +46,7 @@ namespace UnityEngine {
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { Sound("One shot audio", clip); }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+	public enum WrapMode { Once = 1, Loop = 2 }
 
 	public class AnimationEvent {
 		public float time;
@@ -75,7 +75,7 @@ namespace UnityEngine {
 		public WrapMode wrapMode;
 		public AnimationClip clip;
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		AnimationState playing;
+		internal AnimationState playing;
 
 		internal override Object CloneRaw() {
 			Animation a = (Animation)base.CloneRaw();
@@ -124,7 +124,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None, Hard }
 	public sealed class Light : Behaviour {
 		public LightShadows shadows;
 	}

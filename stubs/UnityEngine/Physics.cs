@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Impulse, VelocityChange }
 
 	public abstract class Collider : Component {
 		public Rigidbody attachedRigidbody {
@@ -85,7 +85,6 @@ namespace UnityEngine {
 		public bool isKinematic;
 		public bool useGravity = true;
 		public Vector3 velocity;
-		public float mass = 1;
 		internal HashSet<Collider> touching = new HashSet<Collider>();
 
 		internal override Object CloneRaw() {
@@ -97,9 +96,7 @@ namespace UnityEngine {
 		public void AddForce(Vector3 force, ForceMode mode) {
 			if (isKinematic) { return; }
 			switch (mode) {
-				case ForceMode.Force: velocity += force / mass * Host.FrameTime; break;
-				case ForceMode.Acceleration: velocity += force * Host.FrameTime; break;
-				case ForceMode.Impulse: velocity += force / mass; break;
+				case ForceMode.Force: velocity += force * World.FixedStep; break;
 				default: velocity += force; break;
 			}
 		}

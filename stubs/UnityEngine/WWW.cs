@@ -21,7 +21,6 @@ namespace UnityEngine {
 		public readonly string url;
 		public string error;
 		public byte[] bytes = new byte[0];
-		public bool isDone { get { return true; } }
 
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form) {

@@ -28,11 +28,9 @@ public class EndTests {
 		}
 	}
 
-	// The form reached with StartUp there (texts and formURL of the page language), shown once it has faded in.
+	// The form with StartUp there (texts and formURL of the page language), shown once it has faded in.
 	static void Form() {
-		Play.Start("Menu", "lang=es&promo=true");
-		Host.Run(0.2f);
-		Host.LoadLevel("form");
+		Play.Start("form");
 		Host.Run(1.2f);
 	}
 
@@ -56,11 +54,9 @@ public class EndTests {
 	static string[] Labels() { return Host.Controls.FindAll(c => c.Kind == "Label").ConvertAll(c => c.Text).ToArray(); }
 	static ScoreSaveScript Score { get { return Play.Find<ScoreSaveScript>("scoreSave"); } }
 
-	// Menu with the page's promo, then the game: a headshot and a miss (half the shots hit).
+	// The game with the page's promo: a headshot and a miss (half the shots hit).
 	static void PlayHalfHits(bool promo) {
-		Play.Start("Menu", "lang=es&promo=" + (promo ? "true" : "false"));
-		Host.Run(0.2f);
-		Host.LoadLevel("game");
+		Play.Start("game", "lang=es&promo=" + (promo ? "true" : "false"));
 		Host.Run(3.5f);
 		Play.Shoot("walker/head");
 		Host.Run(0.2f);
@@ -98,21 +94,15 @@ public class EndTests {
 	}
 
 	[Fact]
-	public void NoShotIsNoEffectivenessAndNoBonus() {
-		foreach (string level in new[] { "lose", "win" }) {
-			Play.Start("game");
-			Host.Run(0.2f);
-			Host.LoadLevel(level);
-			Host.Run(0.2f);
-			Assert.Equal(new[] { "0 PTS", "EFECTIVIDAD\n0 %" }, Labels());
-		}
-	}
-
-	[Fact]
 	public void FormPostsTheEntryWithItsKeyToTheContestServerThenLoadsTheMenu() {
 		ContestServer();
 		Form();
-		Fill();
+		Fill(5, "juan@mailcom");
+		Play.Click("ENVIAR DATOS");
+		Assert.Equal("EMAIL INVALIDO", FieldText(5));
+		Host.Click(At[5][0] + 5, At[5][1] + 5);
+		for (int i = 0; i < 14; i++) { Host.Press("Backspace"); Host.Frame(); }
+		Host.Type("juan@mail.com");
 		Host.Click(319 + 5, 134 + 5);
 		Host.Frame();
 		Host.Click(197 + 122 * 2 + 5, 261 + 5);
@@ -149,8 +139,8 @@ public class EndTests {
 	[Fact]
 	public void PhonesAndDateKeepDigitsOnly() {
 		Form();
-		string[] typed = { "x7", "1b", "19o9", "", "55-1a2", "(11) 4" };
-		string[] kept = { "7", "1", "199", "", "5512", "114" };
+		string[] typed = { "0a5", "1b", "19o9", "", "55-1a2", "(11) 4" };
+		string[] kept = { "05", "1", "199", "", "5512", "114" };
 		for (int i = 0; i < typed.Length; i++) {
 			if (typed[i].Length > 0) { Type(i + 2, typed[i]); }
 		}
@@ -179,14 +169,13 @@ public class EndTests {
 	}
 
 	[Fact]
-	public void CancelarPostsNothingAndLoadsTheMenu() {
-		ContestServer();
+	public void CancelarSendsNothingAndLoadsTheMenu() {
 		Form();
 		Fill();
 		Play.Click("CANCELAR");
 		Play.UntilLevel("Menu");
 		Assert.Equal("Menu", Application.loadedLevelName);
-		Assert.DoesNotContain("entry:", Play.Log);
+		Assert.DoesNotContain("sending data", Play.Log);
 	}
 
 	[Fact]

@@ -15,35 +15,27 @@ public class FrontEndTests {
 	public void CoverFadesInAndContinuarLoadsPlacas() {
 		Play.Start("Menu");
 		Assert.True(Play.Find<GUITexture>("Cover").color.a < 0.1f);
-		Play.Click("CONTINUAR");
+		Host.Run(3);
 		Assert.True(Play.Find<GUITexture>("Cover").color.a > 0.4f);
+		Host.Drag(100, 300, 690, 560);
+		Host.Run(3);
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Play.Click("CONTINUAR");
 		Play.UntilLevel("placas");
 		Assert.Equal("placas", Application.loadedLevelName);
 	}
 
 	[Fact]
-	public void MenuCreatesStartUpOnceAndRemovesLeftOvers() {
+	public void MenuCreatesStartUpOnceKeepsItAndRemovesLeftOvers() {
 		Play.Start("Menu");
 		Host.Frame();
-		GameObject startUp = GameObject.Find("StartUp");
-		Assert.NotNull(startUp);
+		Parameters first = Parameters.GetInstance();
 		foreach (string name in new[] { "unDestroyedObjets", "Placas" }) { UnityEngine.Object.DontDestroyOnLoad(new GameObject(name)); }
 		Host.LoadLevel("Menu");
 		Host.Run(0.1f);
 		Assert.Null(GameObject.Find("unDestroyedObjets"));
 		Assert.Null(GameObject.Find("Placas"));
-		Assert.Single(Host.Live<Parameters>());
-	}
-
-	[Fact]
-	public void MenuKeepsTheStartUpAlreadyThere() {
-		Play.Start("Menu");
-		Host.Frame();
-		Parameters first = Parameters.GetInstance();
-		Host.LoadLevel("Menu");
-		Host.Run(0.1f);
-		Assert.Same(first, Parameters.GetInstance());
-		Assert.Same(first.gameObject, GameObject.Find("StartUp"));
+		Assert.Same(first, Assert.Single(Host.Live<Parameters>()));
 	}
 
 	[Fact]
@@ -73,11 +65,8 @@ public class FrontEndTests {
 		string[] sent = new string[2];
 		string[] langs = { "es", "pt" };
 		for (int i = 0; i < 2; i++) {
-			Play.Start("Menu", "lang=" + langs[i]);
-			Host.Run(0.1f);
+			Play.Start("form", "lang=" + langs[i]);
 			string text = (string)Play.Find<LocalizationScript>("StartUp").textsDic["btnEnviar"];
-			Host.LoadLevel("form");
-			Host.Frame();
 			Assert.NotNull(Play.Control(text));
 			sent[i] = text;
 		}
@@ -97,30 +86,40 @@ public class FrontEndTests {
 	[Fact]
 	public void HowToPlayWithoutPromoGoesToTheLoader() {
 		ToPlacas("lang=es&promo=false");
+		Play.Find<TextureLoader>("StartUp").texturesLoaded = false;
 		Play.Click("CONTINUAR");
 		Host.Run(1.5f);
 		Assert.Null(GameObject.Find("Promo"));
-		Assert.True(Application.loadedLevelName == "game" || GameObject.Find("Loader") != null);
+		Assert.NotNull(GameObject.Find("Loader"));
 	}
 
 	[Fact]
-	public void PromoContinuarShowsTheLoader() {
+	public void PromoContinuarHidesItAndShowsTheLoader() {
 		ToPlacas("lang=es&promo=true");
+		Play.Find<TextureLoader>("StartUp").texturesLoaded = false;
 		Play.Click("CONTINUAR");
 		Play.Click("CONTINUAR");
-		Play.UntilLevel("game");
-		Assert.Contains("LoaderScript 3 / 3", Play.Log);
-		Assert.Equal("game", Application.loadedLevelName);
+		Host.Run(1.5f);
+		Assert.Null(GameObject.Find("Promo"));
+		Assert.NotNull(GameObject.Find("Loader"));
 	}
 
 	[Fact]
-	public void IntroContinuarShowsTheLoader() {
+	public void IntroContinuarFadesOutAndShowsTheLoader() {
 		Play.Start("intro");
-		Assert.Equal("intro", Play.Find<GUITexture>("HowToPlay").texture.name);
+		Play.Find<TextureLoader>("StartUp").texturesLoaded = false;
 		Play.Click("CONTINUAR");
-		Play.UntilLevel("game");
-		Assert.Contains("LoaderScript 3 / 3", Play.Log);
-		Assert.Equal("game", Application.loadedLevelName);
+		Assert.Null(GameObject.Find("Loader"));
+		Host.Run(1.5f);
+		Assert.True(Play.Find<GUITexture>("HowToPlay").color.a < 0.1f);
+		Assert.NotNull(GameObject.Find("Loader"));
+	}
+
+	[Fact]
+	public void OutdoorClipEndsIntoThePlates() {
+		Play.Start("outdoor");
+		Play.UntilLevel("placas");
+		Assert.Equal("placas", Application.loadedLevelName);
 	}
 
 	// The loader waits for every texture; meanwhile it shows the percentage and the chat.

@@ -1,4 +1,6 @@
 // J9–J18: the rail and its action scenes, shooting, reload, power-ups, hostage, props, enemies, timer, death and score.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -7,7 +9,7 @@ public class GameTests {
 	static ScoreSaveScript Score { get { return Configuration.instance.scoreGlobal; } }
 
 	static void Clear(string scene) {
-		foreach (Transform child in GameObject.Find(scene).transform) { Object.Destroy(child.gameObject); }
+		foreach (Transform child in GameObject.Find(scene).transform) { UnityEngine.Object.Destroy(child.gameObject); }
 	}
 
 	// The game level, run until the rail has reached scene1 and the camera has stopped.
@@ -31,7 +33,7 @@ public class GameTests {
 		Assert.Equal("scene2", Configuration.instance.currentSceneScript.scenename);
 		Assert.NotNull(GameObject.Find("gunman1"));
 		Assert.Null(GameObject.Find("gunman2"));
-		Object.Destroy(GameObject.Find("gunman1"));
+		UnityEngine.Object.Destroy(GameObject.Find("gunman1"));
 		Host.Run(2);
 		Assert.NotNull(GameObject.Find("gunman2"));
 		for (int i = 0; i < 40 && Application.loadedLevelName == "game"; i++) {
@@ -201,22 +203,31 @@ public class GameTests {
 		Assert.True(Play.Find<npcIdleShooting>("runner").enabled);
 	}
 
-	// Forced states are taken before chances, in order (npcScript.popFirst).
+	static npcAnimator Spawned(string name) {
+		for (int i = 0; i < 500 && GameObject.Find(name) == null; i++) { Host.Frame(); }
+		Host.Frame();
+		return Play.Find<npcAnimator>(name);
+	}
+
+	// The spawner's gunmen take their forced states before chances, in order (npcScript.popFirst): one aims up, one hides to the left.
 	[Fact]
-	public void ForcedStatesComeFirstAndPlayTheirClips() {
+	public void ForcedStatesComeFirstAimingUpAndHidingToASide() {
 		AtScene1();
-		Host.Run(1);
-		npcCroucher croucher = Play.Find<npcCroucher>("walker");
-		croucher.forcedStates = new[] { 3, 0 };
-		croucher.enableMe();
-		Host.Run(croucher.idle_time + 0.1f);
-		Assert.Equal(3, croucher.currentState);
-		Assert.Equal("shooting", Play.Find<npcAnimator>("walker").currentAnim);
+		Clear("scene1");
+		npcAnimator gunman = Spawned("gunman1");
+		Assert.Equal("idle_shooting_up", gunman.currentAnim);
+		Host.Run(3.1f);
+		Assert.Equal("shooting_up", gunman.currentAnim);
 		Assert.Contains("[sound] One shot audio: snd_enemyShoot", Play.Log);
-		Host.Run(croucher.attack_time);
-		Assert.Equal(0, croucher.currentState);
-		Assert.Equal("covering_down", Play.Find<npcAnimator>("walker").currentAnim);
-		Assert.Empty(croucher.forcedStates);
+		Assert.Empty(Play.Find<npcIdleShooting>("gunman1").forcedStates);
+		UnityEngine.Object.Destroy(gunman.gameObject);
+		gunman = Spawned("gunman2");
+		Assert.Equal("covering_left", gunman.currentAnim);
+		Host.Run(3.1f);
+		Assert.Equal("uncovering_left", gunman.currentAnim);
+		Host.Run(1.5f);
+		Assert.Equal("shooting", gunman.currentAnim);
+		Assert.Empty(Play.Find<npcCroucher>("gunman2").forcedStates);
 	}
 
 	[Fact]
@@ -253,13 +264,22 @@ public class GameTests {
 		Assert.True((bullet.transform.position - from).magnitude > 0.5f);
 	}
 
+	// The clock shows its ten layers in turn, filling in the same game time on a slow machine's frames.
 	[Fact]
 	public void FullEnemyTimerHitsTheAvatarWhileItShoots() {
 		AtScene1();
 		npcCroucher croucher = Play.Find<npcCroucher>("walker");
 		Host.Run(1);
 		croucher.forcedStates = new[] { 3, 3, 3 };
-		for (int i = 0; i < 400 && Avatar.currentLifes == 3; i++) { Host.Frame(); }
+		enemyTimerScript clock = Play.Find<npcTimerScript>("walker").enemyTimer.GetComponent<enemyTimerScript>();
+		List<int> shown = new List<int> { 0 };
+		Host.FrameTime = 0.15f;
+		for (int i = 0; i < 60 && Avatar.currentLifes == 3; i++) {
+			Host.Frame();
+			int layer = Array.FindIndex(clock.clockLayers, l => l.transform.localPosition == clock.initPosition);
+			if (layer != shown[shown.Count - 1]) { shown.Add(layer); }
+		}
+		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 0 }, shown);
 		Assert.Equal(2, Avatar.currentLifes);
 		Assert.True(GameObject.Find("Camara_Hit").active);
 		Assert.True(Configuration.instance.prefabs.avatarBloodStain.active);

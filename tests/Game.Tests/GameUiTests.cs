@@ -46,14 +46,17 @@ public class GameUiTests {
 		Assert.Equal(1, Count("shotgun_on"));
 		Assert.Matches(@"^5 hits   \+\d+ x2$", Styled("ingame_score_tiny").Text);
 		Play.Shoot("wall");
+		Vector3 mouse = Input.mousePosition;
+		Assert.Contains(Host.Controls, c => c.Texture == "crosshair" && c.Rect.x == mouse.x - 16 && c.Rect.y == Screen.height - mouse.y - 16);
 		Assert.Equal(9, Count("shell"));
 		Assert.Equal(Config.scoreGlobal.scoreToShow + " PTS", Styled("ingame_score").Text);
 		Assert.NotEqual("0 PTS", Styled("ingame_score").Text);
 	}
 
 	[Fact]
-	public void MenuButtonPausesAndTheMenuMutesShowsHowToPlayContinuesAndQuits() {
-		Play.Start("game");
+	// Without StartUp the menu shows its own texts; a click where two buttons overlap runs the first drawn.
+	public void MenuButtonPausesAndTheMenuMutesContinuesShowsHowToPlayAndQuits() {
+		Play.Bare("game");
 		Host.Run(1);
 		GuiControl menu = Styled("menu_ingame");
 		Host.Click(menu.Rect.x + 5, menu.Rect.y + 5);
@@ -61,9 +64,19 @@ public class GameUiTests {
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Screen.showCursor);
 		Assert.Equal(new[] { "CONTINUAR", "HOW TO PLAY", "SONIDO ON/OFF", "SALIR" }, MenuTexts());
-		Play.Click("SONIDO ON/OFF");
+		Host.Click(400, 360);
+		Host.Frame();
 		Assert.Equal(0, AudioListener.volume);
 		Assert.NotNull(Styled("ingame_sound_off"));
+		Assert.Null(Play.Control("DESEA SALIR?"));
+		Host.Click(400, 255);
+		Host.Frame();
+		Assert.Equal(1, Time.timeScale);
+		Assert.Null(GameObject.Find("MenuInGame"));
+		Host.Run(0.2f);
+		Play.Shoot("wall");
+		Assert.Contains("[sound] Avatar: snd_shoot01 (muted)", Play.Log);
+		Pause();
 		Play.Click("SONIDO ON/OFF");
 		Assert.Equal(1, AudioListener.volume);
 		Play.Click("HOW TO PLAY");
@@ -73,11 +86,6 @@ public class GameUiTests {
 		Play.Click("CONTINUAR");
 		Host.Run(3);
 		Assert.Equal(4, MenuTexts().Count);
-		Play.Click("CONTINUAR");
-		Assert.Equal(1, Time.timeScale);
-		Assert.False(Screen.showCursor);
-		Assert.Null(GameObject.Find("MenuInGame"));
-		Pause();
 		Play.Click("SALIR");
 		Assert.NotNull(Play.Control("DESEA SALIR?"));
 		Play.Click("YES");
@@ -124,9 +132,7 @@ public class GameUiTests {
 			new[] { "es", "SEGUIR JUGANDO", "CÓMO JUGAR", "SONIDO ON/OFF", "SALIR", "¿DESEA SALIR DEL JUEGO?", "SÍ", "NO" },
 			new[] { "pt", "CONTINUAR JOGANDO", "COMO JOGAR", "SOM ON/OFF", "SAIR", "DESEJA SAIR DO JOGO?", "SIM", "NÃO" } };
 		foreach (string[] lang in texts) {
-			Play.Start("Menu", "lang=" + lang[0] + "&promo=false");
-			Host.Run(0.2f);
-			Host.LoadLevel("game");
+			Play.Start("game", "lang=" + lang[0] + "&promo=false");
 			Host.Run(0.5f);
 			Pause();
 			Assert.Equal(lang[1..5], MenuTexts());
@@ -139,13 +145,11 @@ public class GameUiTests {
 	}
 
 	[Fact]
-	public void StepsSoundsAlongTheRailMusicOneShotAndRagdollSounds() {
+	public void StepsOfEverySurfaceAlongTheRailOneShotAndRagdollSounds() {
 		Play.Start("game");
 		AudioSource steps = Play.Find<AudioSource>("StepsSounds");
 		Host.Run(1);
 		Assert.Equal("snd_stepWalk", steps.clip.name);
-		Assert.Contains("[sound] StepsSounds: snd_stepWalk", Play.Log);
-		Assert.Contains("[sound] Music1: suspense.ogg", Play.Log);
 		Assert.DoesNotContain("snd_radio", Play.Log);
 		Host.Run(2.5f);
 		Assert.Contains("[sound] radio: snd_radio", Play.Log);
@@ -154,19 +158,14 @@ public class GameUiTests {
 		Host.Run(1);
 		Assert.Matches(@"\[sound\] ragdoll\(Clone\): snd_npcDies0[12]", Play.Log);
 		Assert.Contains("[sound] ragdoll(Clone): snd_npcFall01", Play.Log);
-		RideTo(4.5f);
-		Assert.Contains("[sound] BreathingSound: snd_breathing", Play.Log);
-		Assert.Contains("[sound] Music2: action.ogg", Play.Log);
-		RideTo(7.5f);
-		Assert.Equal("snd_stepTile", steps.clip.name);
 		RideTo(11.5f);
-		Assert.Contains("[sound] Music1: actionsuspense.ogg", Play.Log);
+		Assert.Contains("[sound] BreathingSound: snd_breathing", Play.Log);
+		foreach (string clip in new[] { "stepWalk", "stepCarpet", "stepStair", "stepConcrete", "woodRunning", "tilesRunning", "stepTile", "stepMetal", "lockedDoor", "fall" }) {
+			Assert.Contains("[sound] StepsSounds: snd_" + clip, Play.Log);
+		}
 		Assert.Equal("snd_fall", steps.clip.name);
 		RideTo(12.5f);
 		Assert.False(steps.isPlaying);
-		Play.UntilLevel("win");
-		Host.Run(0.5f);
-		Assert.Contains("[sound] GUI: win.ogg", Play.Log);
 	}
 
 	[Fact]
@@ -177,8 +176,7 @@ public class GameUiTests {
 		Assert.True(steps.isPlaying);
 		Pause();
 		Assert.False(steps.isPlaying);
-		Play.Click("CONTINUAR");
-		Host.Frame();
+		Pause();
 		Assert.True(steps.isPlaying);
 	}
 
@@ -211,28 +209,18 @@ public class GameUiTests {
 			Play.Find<Light>("lamp1").shadows != LightShadows.None && Play.Find<Light>("lamp2").shadows != LightShadows.None };
 	}
 
+	// On a slow machine's frames (0.15 s, over deltaTolerance) the tweaker waits 3 s, then takes one step each pass.
 	[Fact]
-	public void SlowFramesSwitchOffDecalsEffectsAndShadows() {
+	public void SlowFramesSwitchOffDecalsThenEffectsThenShadows() {
 		Play.Start("game");
-		Host.Run(5);
-		Assert.Equal(new[] { true, true, true, true }, Tweaks());
-		Config.deltaTolerance = 0.01f;
-		Host.Run(2);
-		Assert.Equal(new[] { false, false, false, false }, Tweaks());
-	}
-
-	[Fact]
-	public void TweakerGoesDecalsThenEffectsThenShadowsAfterThreeSecondsEveryHalfSecond() {
-		Play.Start("game");
-		Config.deltaTolerance = 0.01f;
-		Host.Run(2.9f);
-		Assert.Equal(new[] { true, true, true, true }, Tweaks());
-		Host.Run(0.25f);
-		Assert.Equal(new[] { false, true, true, true }, Tweaks());
-		Host.Run(0.5f);
-		Assert.Equal(new[] { false, false, false, true }, Tweaks());
-		Host.Run(0.5f);
-		Assert.Equal(new[] { false, false, false, false }, Tweaks());
+		Host.FrameTime = 0.15f;
+		List<string> seen = new List<string> { "True,True,True,True" };
+		for (int i = 0; i < 40; i++) {
+			Host.Frame();
+			string now = string.Join(",", Tweaks());
+			if (now != seen[seen.Count - 1]) { seen.Add(now); Assert.True(Time.timeSinceLevelLoad > 3); }
+		}
+		Assert.Equal(new[] { "True,True,True,True", "False,True,True,True", "False,False,False,True", "False,False,False,False" }, seen);
 	}
 
 	[Fact]

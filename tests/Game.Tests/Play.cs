@@ -11,12 +11,24 @@ static class Play {
 
 	// A fresh world (one page load) on the level, with the page parameters of the query.
 	public static void Start(string level, string query = "lang=es&promo=true") {
+		Fresh();
+		Levels.Start(level, query);
+		Host.Frame();
+	}
+
+	// A level loaded directly, without the StartUp object that every start makes.
+	public static void Bare(string level) {
+		Fresh();
+		Levels.Register();
+		Host.LoadLevel(level);
+		Host.Frame();
+	}
+
+	static void Fresh() {
 		Host.Reset();
 		typeof(PELVAVIOParameters).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Output = new StringWriter();
 		Console.SetOut(Output);
-		Levels.Start(level, query);
-		Host.Frame();
 	}
 
 	public static string Log { get { return Output.ToString(); } }

@@ -18,7 +18,7 @@ public class enemyTimerScript : MonoBehaviour {
 	public void updateTimer(float curTime, float maxTime, out int percent) {
 		gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
 		var newPercent = (curTime * 100)/maxTime;
-		var newClockLayer = (int)(newPercent * clockLayers.Length / 100);
+		var newClockLayer = (int)(newPercent / 10);
 		if (prevText != newClockLayer) {			// just in case there is a change in the text
 			setClockLayer(newClockLayer);
 			prevText = newClockLayer;

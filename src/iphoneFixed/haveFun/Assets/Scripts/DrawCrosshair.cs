@@ -13,4 +13,10 @@ public class DrawCrosshair : MonoBehaviour {
 		_crosshairTexture = _config.crosshairTexture;
 		Screen.showCursor = false;
 	}
+	
+	void OnGUI(){
+		coor = Input.mousePosition;
+		_position = new Rect(coor.x - _crosshairTexture.width / 2, Screen.height - coor.y - _crosshairTexture.height / 2, _crosshairTexture.width, _crosshairTexture.height);
+		GUI.DrawTexture(_position, _crosshairTexture);
+	}
 }
