@@ -22,11 +22,10 @@ public static class Levels {
 		Application.absoluteURL = new Uri(Path.Combine(WebRoot, "game.unity3d")).AbsoluteUri + (query.Length > 0 ? "?" + query : "");
 		Host.SetScreen(800, 600);
 		Register();
-		// Every start runs as from the Menu: StartUp is made from its prefab and reads the page, then the texts load.
+		// Every start runs as from the Menu: createMainObjects makes StartUp, which reads the page; a frame later the texts are in.
 		if (!string.Equals(level, "Menu", StringComparison.OrdinalIgnoreCase)) {
-			GameObject prefabs = Obj("Prefabs");
-			prefabs.active = false;
-			UnityEngine.Object.Instantiate(StartUp(prefabs)).name = "StartUp";
+			MainObjects();
+			Host.Frame();
 			Host.Frame();
 		}
 		Host.LoadLevel(level);
@@ -80,11 +79,16 @@ public static class Levels {
 	}
 
 	static void Menu() {
+		MainObjects();
+		Obj("Audio").AddComponent<AudioSource>();
+		Plate<CoverScript>("Cover", Tex("cover")).mainMenuSkin = new GUISkin();
+	}
+
+	// The Menu's createMainObjects, with the StartUp prefab kept under an inactive holder.
+	static void MainObjects() {
 		GameObject prefabs = Obj("Prefabs");
 		prefabs.active = false;
 		Obj("MainObjects").AddComponent<createMainObjects>().startupPrefab = StartUp(prefabs);
-		Obj("Audio").AddComponent<AudioSource>();
-		Plate<CoverScript>("Cover", Tex("cover")).mainMenuSkin = new GUISkin();
 	}
 
 	// The page's parameters, the texture loader and the texts: the Menu's prefab.

@@ -42,15 +42,16 @@ static void Look() {
 	}
 	foreach (GuiControl c in Host.Controls) { Console.WriteLine("  " + c); }
 	Camera cam = Camera.main;
-	foreach (Collider c in cam != null ? Host.Live<Collider>() : new List<Collider>()) {
-		if (c.gameObject.layer == 2) { continue; }
+	foreach (Collider c in Host.Live<Collider>()) {
+		if (cam == null || c.gameObject.layer == 2) { continue; }
 		Vector3 p = Levels.ScreenPoint(c);
 		if (p.z <= 0 || p.x < 0 || p.x >= Screen.width || p.y < 0 || p.y >= Screen.height) { continue; }
 		Console.WriteLine("  collider " + Named(c) + " tag=" + c.tag + " click " + Math.Round(p.x) + " " + Math.Round(p.y));
 	}
 	Console.WriteLine("  cursor " + (Screen.showCursor ? "shown" : "hidden"));
 	foreach (Animation a in Host.Live<Animation>()) {
-		if (Host.Playing(a) != null) { Console.WriteLine("  animation " + Named(a) + ": " + Host.Playing(a)); }
+		string clip = Host.Playing(a);
+		if (clip != null) { Console.WriteLine("  animation " + Named(a) + ": " + clip); }
 	}
 	foreach (enemyTimerScript t in Host.Live<enemyTimerScript>()) {
 		int layer = Array.FindIndex(t.clockLayers, l => l.transform.localPosition == t.initPosition);

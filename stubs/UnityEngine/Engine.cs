@@ -150,7 +150,9 @@ namespace UnityEngine {
 			World.Starts();
 			// As many fixed steps as the frame's game time holds, with their own deltaTime.
 			World.fixedTime += Time.deltaTime;
-			for (Time.deltaTime = World.FixedStep; World.fixedTime >= World.FixedStep - 1e-5f; World.fixedTime -= World.FixedStep) {
+			Time.deltaTime = World.FixedStep;
+			while (World.fixedTime >= World.FixedStep - 1e-5f) {
+				World.fixedTime -= World.FixedStep;
 				World.Call("FixedUpdate");
 				Physics.Step(World.FixedStep);
 				World.Coroutines(true);

@@ -94,11 +94,7 @@ namespace UnityEngine {
 		}
 
 		public void AddForce(Vector3 force, ForceMode mode) {
-			if (isKinematic) { return; }
-			switch (mode) {
-				case ForceMode.Force: velocity += force * World.FixedStep; break;
-				default: velocity += force; break;
-			}
+			if (!isKinematic) { velocity += mode == ForceMode.Force ? force * World.FixedStep : force; }
 		}
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force, ForceMode.Force); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
