@@ -241,13 +241,6 @@ public static class Levels {
 		run.velocity = 3;
 		run.isAiming = true;
 		run.nextScript = Idle<npcIdleShooting>(runner);
-		GameObject vase = Obj("vase", scene1, 0, -1.2f, 9);
-		vase.tag = "Breakable";
-		Body(vase, true);
-		Box(vase, 0, 0, 0, 0.4f, 0.6f, 0.4f);
-		vase.AddComponent<BreakableObject>();
-		Obj("fixed", vase);
-		Obj("broken", vase).active = false;
 		GameObject target = Obj("target", scene1, 4, -0.5f, 10);
 		target.AddComponent<npcShootCounter>();
 		for (int i = 0; i < 3; i++) {
@@ -307,7 +300,7 @@ public static class Levels {
 		menu.gameObject.AddComponent<HowToPlayInGame>().mainMenuSkin = skin;
 		menu.gameObject.active = false;
 
-		// The house: parts that the rail shows and hides, a wall behind the scenes, the floor under them.
+		// The house: parts that the rail shows and hides, a wall behind the scenes, a vase, the floor under them.
 		GameObject house = Obj("house");
 		GameObject hall = Obj("hall", house);
 		Box(Obj("wall", hall, 0, 0, 20), 0, 0, 0, 40, 20, 1);
@@ -317,6 +310,13 @@ public static class Levels {
 		GameObject table = Obj("table", Obj("kitchen", house), -6, -1, 14);
 		table.tag = "Wood";
 		Box(table, 0, 0, 0, 2, 1, 1);
+		GameObject vase = Obj("vase", house, 0, -1.2f, 9);
+		vase.tag = "Breakable";
+		Body(vase, true);
+		Box(vase, 0, 0, 0, 0.4f, 0.6f, 0.4f);
+		vase.AddComponent<BreakableObject>();
+		Obj("fixed", vase);
+		Obj("broken", vase).active = false;
 		Box(Obj("floor", null, 0, -2, 10), 0, 0, 0, 40, 1, 40);
 		GameObject tweaker = Obj("PerformanceTweaker");
 		tweaker.AddComponent<PerformanceTweaker>();

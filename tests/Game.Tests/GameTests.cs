@@ -170,6 +170,7 @@ public class GameTests {
 	[Fact]
 	public void PropsBreakGetKickedAndGoAfterTheirHits() {
 		AtScene1();
+		Assert.False(GameObject.Find("vase").transform.Find("broken").gameObject.active);
 		Play.Shoot("vase");
 		Assert.False(GameObject.Find("vase").transform.Find("fixed").gameObject.active);
 		Assert.True(GameObject.Find("vase").transform.Find("broken").gameObject.active);

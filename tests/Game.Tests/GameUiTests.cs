@@ -160,7 +160,7 @@ public class GameUiTests {
 		Assert.Contains("[sound] ragdoll(Clone): snd_npcFall01", Play.Log);
 		RideTo(11.5f);
 		Assert.Contains("[sound] BreathingSound: snd_breathing", Play.Log);
-		foreach (string clip in new[] { "stepWalk", "stepCarpet", "stepStair", "stepConcrete", "woodRunning", "tilesRunning", "stepTile", "stepMetal", "lockedDoor", "fall" }) {
+		foreach (string clip in new[] { "stepWalk", "stepCarpet", "stepStair", "stepConcrete", "stepRun", "woodRunning", "tilesRunning", "stepTile", "stepMetal", "lockedDoor", "fall" }) {
 			Assert.Contains("[sound] StepsSounds: snd_" + clip, Play.Log);
 		}
 		Assert.Equal("snd_fall", steps.clip.name);

@@ -41,7 +41,7 @@ public class StepSoundSelector : MonoBehaviour {
 			_breathingSound.audio.clip = null;
 			break;
 		case "run":
-			this._stepsSounds.audio.clip = _config.sounds.snd_stepWalk;
+			this._stepsSounds.audio.clip = _config.sounds.snd_stepRun;
 			_breathingSound.audio.clip = _config.sounds.snd_breathing;
 			_breathingSound.audio.loop = true;
 			_breathingSound.audio.Play();
