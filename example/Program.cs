@@ -18,6 +18,8 @@ Levels.Start(level, string.Join("&", pairs));
 Host.Frame();
 
 float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+// The command's first count words after its name are there and are numbers.
+bool Numbers(string[] w, int count) { return w.Length > count && w.Skip(1).Take(count).All(s => float.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _)); }
 string line;
 while ((line = Console.ReadLine()) != null) {
 	string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -25,11 +27,11 @@ while ((line = Console.ReadLine()) != null) {
 	if (w[0] == "quit") { break; }
 	Console.WriteLine("> " + line.Trim());
 	switch (w[0]) {
-		case "wait": Host.Run(F(w[1])); break;
-		case "click": Host.Click(F(w[1]), F(w[2])); Host.Frame(); break;
-		case "drag": Host.Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); Host.Frame(); break;
-		case "key": Host.Press(w[1]); Host.Frame(); break;
-		case "type": Host.Type(line.Trim().Substring(5)); Host.Frame(); break;
+		case "wait" when Numbers(w, 1): Host.Run(F(w[1])); break;
+		case "click" when Numbers(w, 2): Host.Click(F(w[1]), F(w[2])); Host.Frame(); break;
+		case "drag" when Numbers(w, 4): Host.Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); Host.Frame(); break;
+		case "key" when w.Length > 1: Host.Press(w[1]); Host.Frame(); break;
+		case "type" when w.Length > 1: Host.Type(line.Trim().Substring(5)); Host.Frame(); break;
 		case "look": Look(); break;
 		default: Console.WriteLine("commands: wait S, click X Y, drag X1 Y1 X2 Y2, key NAME, type TEXT, look, quit"); break;
 	}

@@ -111,6 +111,16 @@ public class EndTests {
 		Host.Frame();
 		Assert.Matches(@"\[page\] window\.open\('file:.*/game/es/tools/data/terms\.pdf'\)", Play.Log);
 		Assert.Equal("JUAN", FieldText(0));
+		FieldInfo url = typeof(FormScript).GetField("formURL", BindingFlags.NonPublic | BindingFlags.Instance);
+		FormScript form = Play.Find<FormScript>("Form");
+		string formURL = (string)url.GetValue(form);
+		url.SetValue(form, "http://127.0.0.1:8089/contests/closed");
+		Play.Click("ENVIAR DATOS");
+		Host.Run(3);
+		Assert.Equal("form", Application.loadedLevelName);
+		Assert.NotNull(Play.Control("ERROR AL ENVIAR"));
+		Assert.Equal("JUAN", FieldText(0));
+		url.SetValue(form, formURL);
 		Play.Click("ENVIAR DATOS");
 		byte[] hash = new HMACSHA1(Encoding.UTF8.GetBytes("YOUR_GAME_CODE")).ComputeHash(Encoding.UTF8.GetBytes("juan|perez|000"));
 		string key = BitConverter.ToString(hash).Replace("-", "").ToLower();

@@ -1,6 +1,7 @@
 // J9–J18: the rail and its action scenes, shooting, reload, power-ups, hostage, props, enemies, timer, death and score.
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -263,6 +264,12 @@ public class GameTests {
 		Vector3 from = bullet.transform.position;
 		Host.Run(0.2f);
 		Assert.True((bullet.transform.position - from).magnitude > 0.5f);
+		// Another shooting clip keeps one loop of shots: at once, then every 0.4 s.
+		UnityEngine.Object.Destroy(GameObject.Find("walker"));
+		int before = Regex.Matches(Play.Log, "snd_enemyShoot").Count;
+		Play.Find<npcAnimator>("runner").setAnim("shooting_up", false);
+		Host.Run(0.9f);
+		Assert.Equal(3, Regex.Matches(Play.Log, "snd_enemyShoot").Count - before);
 	}
 
 	// The clock shows its ten layers in turn, filling in the same game time on a slow machine's frames.

@@ -89,6 +89,8 @@ public
 
 		private bool missingData;
 
+		private bool sendError;
+
 		private bool showForm;
 		//cruces
 		public Texture2D crossTexture;
@@ -220,6 +222,9 @@ public
 				if (missingData) {
 					GUI.Label (new Rect (250, Screen.height - 30, 250, 30), "CAMPOS INCOMPLETOS");
 				}
+				if (sendError) {
+					GUI.Label (new Rect (250, Screen.height - 60, 250, 30), "ERROR AL ENVIAR");
+				}
 				drawCrosses ();
 			}
 
@@ -240,7 +245,6 @@ public
 					Debug.Log ("i can send data");
 					sendData ();
 					_fadeInOut.fadeOut ();
-					_nextStep = true;
 				}
 			}
 
@@ -441,9 +445,16 @@ public
 			WWW www = new WWW (formURL, form);
 			StartCoroutine (WaitForRequest (www));
 		}
-		//espera a que el www termine
+		//espera a que el www termine; si fallo, vuelve al formulario con los datos
 		IEnumerator WaitForRequest (WWW www) {
 			yield return www;
+			sendError = www.error != null;
+			if (sendError) {
+				Debug.Log ("error sending data: " + www.error);
+				_fadeInOut.fadeIn ();
+			} else {
+				_nextStep = true;
+			}
 		}
 
 		void nextStep () {

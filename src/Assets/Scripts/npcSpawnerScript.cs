@@ -19,6 +19,7 @@ public class npcSpawnerScript : MonoBehaviour {
 			currentControlledFoe++;
 			
 			if (currentControlledFoe > foes.Length-1 ){
+				notCheck = true;
 				Destroy(gameObject);
 			}
 			else{

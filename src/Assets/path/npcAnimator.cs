@@ -56,6 +56,7 @@ public class npcAnimator : MonoBehaviour {
 			}
 			
 			if(currentAnim == "shooting" || currentAnim == "shooting_down" || currentAnim == "shooting_up"){
+				StopCoroutine("waitDisplayShootFlash");
 				StartCoroutine("waitDisplayShootFlash", 0.4f);
 			}
 			else{

@@ -239,7 +239,6 @@ public class AvatarScript : MonoBehaviour {
 	IEnumerator reloading(float time) {
 		canShoot = false;
 		isReloading = true;
-		playReloadSound(true);
 		yield return new WaitForSeconds(time);
 		canShoot = true;
 		isReloading = false;

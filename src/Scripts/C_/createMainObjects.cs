@@ -6,7 +6,7 @@ public class createMainObjects : MonoBehaviour {
 		// if there's no object, we create it and set it's name to the same one this class's prefab has
 		GameObject gameObject = GameObject.Find(startupPrefab.name);
 		if (gameObject == null) {
-			gameObject = (GameObject)Instantiate(startupPrefab, Vector3.zero, new Quaternion(0, 0, 0, 0));
+			gameObject = (GameObject)Instantiate(startupPrefab, Vector3.zero, Quaternion.identity);
 			gameObject.name = startupPrefab.name;
 		}
 		

@@ -10,13 +10,13 @@ public class enemyTimerScript : MonoBehaviour {
 	public Vector3 awayPosition;
 		
 	public void createTimer(GameObject npc) {
-		gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+		gameObject.transform.rotation = Quaternion.identity;
 		
 		setClockLayer(0);
 	}
 	
 	public void updateTimer(float curTime, float maxTime, out int percent) {
-		gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+		gameObject.transform.rotation = Quaternion.identity;
 		var newPercent = (curTime * 100)/maxTime;
 		var newClockLayer = (int)(newPercent / 10);
 		if (prevText != newClockLayer) {			// just in case there is a change in the text

@@ -71,7 +71,7 @@ public class PELVAVIOParameters
 	 */
 	private bool IsAbsoluteUrl( string path )
 	{
-		return path.IndexOf( "file://" ) == 0 || path.IndexOf( "http://" ) == 0;
+		return path.IndexOf( "file://" ) == 0 || path.IndexOf( "http://" ) == 0 || path.IndexOf( "https://" ) == 0;
 	}
 
 

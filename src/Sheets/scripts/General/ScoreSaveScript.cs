@@ -62,7 +62,7 @@ public class ScoreSaveScript : MonoBehaviour {
 			_currentMultiplier = 4;		
 		}else if(_avatar.hitsCombo >= 20 && _avatar.hitsCombo < 25){
 			_currentMultiplier = 5;
-		}else if(_avatar.hitsCombo >= 30){
+		}else if(_avatar.hitsCombo >= 25){
 			_currentMultiplier = 6;
 		}
 		

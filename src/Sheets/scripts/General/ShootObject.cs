@@ -21,14 +21,11 @@ public class ShootObject : MonoBehaviour {
 	public Collider part{
 		get{return _part;}
 		set{
+			_part = value;
 			_isHead = checkIsHead ( value );
 			if(_isHead){
 				print("HEADSHOT!!!! "+Time.time);	
-			}else{
-				if(value){
-					_part = value;
-				}
-			} 
+			}
 		}
 	}
 	public int score;

@@ -60,6 +60,7 @@ public class WinScript : MonoBehaviour {
 	void FixedUpdate () {
 		if(_nextStep){
 			if(_fadeInOut.finishFade){
+				_nextStep = false;
 				nextStep();
 			}
 		}

@@ -190,6 +190,7 @@ public class ShootScript : MonoBehaviour {
 				dissapearPowerUp(shootObj.hit.rigidbody.gameObject.transform);
 				Destroy(shootObj.hit.rigidbody.gameObject,shootObj.sndSource.clip.length);
 				_stopShotgun = true;
+				Destroy(shootObj);
 				return;
 			}else if(shootObj.hit.collider.tag == "MedicKit"){
 				_currentShootHasHit = true;
@@ -200,6 +201,7 @@ public class ShootScript : MonoBehaviour {
 				shootObj.sndSource.Play();
 				Destroy(shootObj.hit.rigidbody.gameObject,shootObj.sndSource.clip.length);
 				_stopShotgun = true;
+				Destroy(shootObj);
 				return;
 			}else if(shootObj.hit.collider.tag == "ShreiffStar"){
 				print("le dio a la estrella");
@@ -212,6 +214,7 @@ public class ShootScript : MonoBehaviour {
 				_avatarScript.addStarScore();
 				spawnScore(shootObj);
 				_stopShotgun = true;
+				Destroy(shootObj);
 				return;
 			}else if(shootObj.hit.collider.tag == "Hostage"){
 				print("DALE QUE ES EL HOSTAGEEE!"+Time.time);
@@ -220,6 +223,7 @@ public class ShootScript : MonoBehaviour {
 				
 				shootObj.decalType = null;
 				_stopShotgun = true;
+				Destroy(shootObj);
 				return;
 			}
 			
@@ -327,7 +331,6 @@ public class ShootScript : MonoBehaviour {
 	
 	// Función para generar distintos particles dependiendo del material.
 	void spawnParticles(ShootObject shootObj){
-		rand = new System.Random();
 		_currentParticleSpawner = Instantiate(shootObj.particleType, shootObj.hit.point, shootObj.hit.transform.rotation);
 		if(_configuration.prefabs.partEmiterPrefab){
 			_currentParticleSpawnerScript = ((GameObject)_currentParticleSpawner).GetComponent<ParticleSpawn>();
