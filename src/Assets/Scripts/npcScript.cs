@@ -48,10 +48,10 @@ public class npcScript : MonoBehaviour {
 	}
 	
 	void StopCoroutines() {
-		MonoBehaviour[] coroutines = gameObject.GetComponents<MonoBehaviour>();
+		MonoBehaviour[] behaviours = gameObject.GetComponents<MonoBehaviour>();
 
-		foreach(MonoBehaviour routine in coroutines)
-			routine.StopAllCoroutines();
+		foreach(MonoBehaviour behaviour in behaviours)
+			behaviour.StopAllCoroutines();
 	}
 	
 	IEnumerator acummulateDamage(ShootObject obj) {

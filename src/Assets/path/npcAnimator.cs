@@ -37,9 +37,9 @@ public class npcAnimator : MonoBehaviour {
 		_npcTimer = gameObject.GetComponent<npcTimerScript>();
 	}
 	
-	public void setAnim(string ca, bool invertAnim){
+	public void setAnim(string animName, bool invertAnim){
 		prevAnim = currentAnim;
-		currentAnim = ca;
+		currentAnim = animName;
 		_invertAnim = invertAnim;
 		newAnim();
 	}

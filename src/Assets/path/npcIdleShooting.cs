@@ -31,7 +31,7 @@ public class npcIdleShooting : MonoBehaviour {
 	public int attack_perc = 50;
 	public int idle_perc = 50;
 	
-	public int[] array = new int[2];
+	public int[] actionChances = new int[2];
 	
 	public float attack_time = 3.0f;
 	public float idle_time = 3.0f;
@@ -46,8 +46,8 @@ public class npcIdleShooting : MonoBehaviour {
 	}
 	
 	void fillArray(){
-		array[0] = attack_perc;
-		array[1] = array[0] + idle_perc;
+		actionChances[0] = attack_perc;
+		actionChances[1] = actionChances[0] + idle_perc;
 	}
 	
 	void dealState(){
@@ -115,13 +115,13 @@ public class npcIdleShooting : MonoBehaviour {
 		else{
 		print("chooseNewState " + Time.time);
 		
-		int aux = _npc.rand.Next(array[1]);
+		int action = _npc.rand.Next(actionChances[1]);
 		
-		if (aux < array[0]){
+		if (action < actionChances[0]){
 			print("sale attack" + Time.time);
 			currentState = (int) CurrentStateEnum.Shooting;
 		}
-		else if (aux < array[1]){
+		else if (action < actionChances[1]){
 			print("sale idle" + Time.time);
 			currentState = (int) CurrentStateEnum.Idle;
 		}

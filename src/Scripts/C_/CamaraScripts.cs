@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class CamaraScripts : MonoBehaviour {
-	public void desactivateGameObject(string gameObject){
-		GameObject.Find(gameObject).active = false;
+	public void desactivateGameObject(string objectName){
+		GameObject.Find(objectName).active = false;
 	}
 }

@@ -4,7 +4,7 @@ public class enemyTimerScript : MonoBehaviour {
 	
 	public GameObject[] clockLayers = new GameObject[9];
 	public float size = 0.4f;
-	int prevText;
+	int prevClockLayer;
 	
 	public Vector3 initPosition;
 	public Vector3 awayPosition;
@@ -19,9 +19,9 @@ public class enemyTimerScript : MonoBehaviour {
 		gameObject.transform.rotation = Quaternion.identity;
 		var newPercent = (curTime * 100)/maxTime;
 		var newClockLayer = (int)(newPercent / 10);
-		if (prevText != newClockLayer) {			// just in case there is a change in the text
+		if (prevClockLayer != newClockLayer) {			// just in case there is a change in the layer
 			setClockLayer(newClockLayer);
-			prevText = newClockLayer;
+			prevClockLayer = newClockLayer;
 		}
 		percent = (int)(100 - newPercent);
 	}

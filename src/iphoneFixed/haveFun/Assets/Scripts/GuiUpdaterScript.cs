@@ -15,7 +15,7 @@ public class GuiUpdaterScript : MonoBehaviour {
 			_inputscript.CustomUpdate();
 			Configuration.instance.scoreGlobal.updateScoreBoard();
 		}else{
-			_inputscript.CustomUpdate2();	
+			_inputscript.CustomUpdateInMenu();	
 		}
 	}
 }

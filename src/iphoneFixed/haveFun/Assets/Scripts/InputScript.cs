@@ -29,7 +29,7 @@ public class InputScript : MonoBehaviour {
 		}
 	}
 	
-	public void CustomUpdate2() {
+	public void CustomUpdateInMenu() {
 		if(Input.GetButtonDown("menu")) {
 			print("saca menu");
 			_hud.SendMessage("continuePLaying",SendMessageOptions.DontRequireReceiver);
