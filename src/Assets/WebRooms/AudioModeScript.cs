@@ -19,11 +19,11 @@ public class AudioModeScript : MonoBehaviour
 	
 	public void volumeSilence()
 	{
-		AudioListener.volume = 0;
+		AudioListener.volume = SILENCE;
 	}
 	
 	public void restartVolume()
 	{
-		AudioListener.volume = 1;
+		AudioListener.volume = FULL;
 	}
 }

@@ -64,7 +64,7 @@ public class npcCroucher : MonoBehaviour {
 	}
 	
 	void dealState(){
-		if(currentState == 0){ //hidding
+		if(currentState == (int)CurrentStateEnum.Hidding){
 			switch(HideState){
 				case (int)HideStateEnum.Left:
 					npcanim.setAnim("covering_left", false);	
@@ -78,7 +78,7 @@ public class npcCroucher : MonoBehaviour {
 			}
 			waitingTime = hide_time;
 		}
-		else if(currentState == 1){ //unhidden
+		else if(currentState == (int)CurrentStateEnum.Unhidding){
 			switch(HideState){
 				case (int)HideStateEnum.Left:
 					npcanim.setAnim("uncovering_left", false);	
@@ -92,7 +92,7 @@ public class npcCroucher : MonoBehaviour {
 			}
 			waitingTime = unhide_time;
 		}
-		else if(currentState == 2){ //idle
+		else if(currentState == (int)CurrentStateEnum.Idle){
 			switch(IdleState){
 				case (int)IdleShootStateEnum.Center:
 					npcanim.setAnim("idle", false);	
@@ -106,7 +106,7 @@ public class npcCroucher : MonoBehaviour {
 			}
 			waitingTime = idle_time;
 		}
-		else if(currentState == 3){ //shooting
+		else if(currentState == (int)CurrentStateEnum.Shooting){
 			switch(IdleState){
 				case (int)IdleShootStateEnum.Center:
 					npcanim.setAnim("shooting", false);	
