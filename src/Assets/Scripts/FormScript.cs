@@ -479,8 +479,7 @@ public
 		}
 		bool validateMail (string str) {
 			Regex RegexMail = new Regex (@"^[A-Z0-9._%+-]+@[A-Z0-9.-]+\.[A-Z]{2,4}");
-			bool isEmail = false;
-			isEmail = RegexMail.IsMatch (str);
+			bool isEmail = RegexMail.IsMatch (str);
 
 			if (!isEmail) {
 

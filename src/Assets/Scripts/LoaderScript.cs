@@ -51,7 +51,7 @@ public class LoaderScript : MonoBehaviour {
 		Debug.Log ("porcentaje de texturas:  " + texturePerc);
 			
 		GUI.skin = mainMenuSkin;
-		texto = (((int)(progress * 50f+ texturePerc *50))) + "%";
+		texto = (int)(progress * 50f + texturePerc * 50) + "%";
 
 		Debug.Log ("total de texturas: " + _textureLoader.totalTextures + "       Cargadas: " + _textureLoader.textureAmount);
 		Debug.Log ("perc de level: " + (progress * 50f) + "       perc de textures: " + (texturePerc * 50d));

@@ -304,11 +304,8 @@ public class ShootScript : MonoBehaviour {
 
 	void dissapearPowerUp(Transform src){
 		
-		MeshRenderer selfGraphic = null;
-		Collider selfCollider = null;
-		
-		selfGraphic = src.GetComponent<MeshRenderer>();
-		selfCollider = src.GetComponent<Collider>();
+		MeshRenderer selfGraphic = src.GetComponent<MeshRenderer>();
+		Collider selfCollider = src.GetComponent<Collider>();
 
 		if(selfGraphic){
 			Destroy(selfGraphic);
@@ -410,7 +407,7 @@ public class ShootScript : MonoBehaviour {
 			}
 			
 			// Rotar el hueco para variabilidad de huecos.
-			gO.transform.Rotate(0.0F, 0.0F, (float)rand.Next(0, 360));
+			gO.transform.Rotate(0.0F, 0.0F, rand.Next(0, 360));
 			
 			Destroy(gO,_configuration.bulletHoleDestroyTime);
 		}
@@ -425,7 +422,7 @@ public class ShootScript : MonoBehaviour {
 			
 			// Carga la puntuación en el scoreSpawn con el valor correspondeinte.
 			_currentScoreSpawner.transform.localScale = new Vector3(_currentScoreSpawner.transform.localScale.x * -1, _currentScoreSpawner.transform.localScale.y, _currentScoreSpawner.transform.localScale.z);
-			_currentScoreSpawner.GetComponent<TextMesh>().text = (shootObj.score).ToString();
+			_currentScoreSpawner.GetComponent<TextMesh>().text = shootObj.score.ToString();
 			
 			// Destruye la puntuación para evitar acumulamiento.
 			Destroy(_currentScoreSpawner,1);

@@ -126,9 +126,8 @@ public class bossAIScript: MonoBehaviour {
 				print ("VELOCIDAD    "+(_direction.x * (velocity * Time.deltaTime)));
 				gameObject.transform.Translate (_direction * (velocity * Time.deltaTime), Space.World);
 			}
-			Vector3 point_on_npc_level;
 			Vector3 avatar_pos=Configuration.instance.avatar.transform.position;
-			point_on_npc_level = new Vector3 (avatar_pos.x, _npcScript.transform.position.y, Configuration.instance.avatar.transform.position.z);
+			Vector3 point_on_npc_level = new Vector3 (avatar_pos.x, _npcScript.transform.position.y, Configuration.instance.avatar.transform.position.z);
 			_npcScript.mesh.LookAt(point_on_npc_level);
 			if(npcanim.getInvertAnim){
 				_npcScript.mesh.rotation = new Quaternion(_npcScript.mesh.rotation.x,-_npcScript.mesh.rotation.y,_npcScript.mesh.rotation.z,_npcScript.mesh.rotation.w);

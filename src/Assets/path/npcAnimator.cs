@@ -88,9 +88,7 @@ public class npcAnimator : MonoBehaviour {
 	}
 	
 	void displayShootFlash(){
-		int rand;
-		
-		rand = _config.rand.Next(3) + 1;
+		int rand = _config.rand.Next(3) + 1;
 		if(currentAnim == "shooting" || currentAnim == "shooting_down" || currentAnim == "shooting_up"){
 			
 			if(_npcScript.isAlive() && _gunPivot != null){

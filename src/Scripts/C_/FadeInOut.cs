@@ -29,7 +29,6 @@ public class FadeInOut : MonoBehaviour {
 		color = 0.5f;
 		
 		_color = new Color();
-		_color = _color;
 		
 		finishFade = true;
 	}

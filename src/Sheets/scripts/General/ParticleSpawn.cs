@@ -18,9 +18,8 @@ public class ParticleSpawn : MonoBehaviour {
 			Vector3 offsetFromImpact;
 			Vector3 newParticlePosition;
 			
-			Vector3 tempVector = shootObj.hit.normal;
 			// Add a slight distance so we don't make blood pop through other surfaces
-			offsetFromImpact = new Vector3(tempVector.x * (distance), shootObj.hit.normal.y  * (distance), shootObj.hit.normal.z * (distance));
+			offsetFromImpact = new Vector3(shootObj.hit.normal.x * distance, shootObj.hit.normal.y * distance, shootObj.hit.normal.z * distance);
 			
 			// Get the final position of the particle
 			newParticlePosition = new Vector3(offsetFromImpact.x + transform.position.x, offsetFromImpact.y + transform.position.y,offsetFromImpact.z + transform.position.z);

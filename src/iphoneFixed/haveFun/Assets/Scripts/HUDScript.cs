@@ -59,8 +59,7 @@ public class HUDScript : MonoBehaviour {
 				_score_arg += " x"+(_score.currentMultiplier.ToString());
 			}
 		}else{
-			int ptos = _avatarScript.currentScore;
-			_score_arg = ptos.ToString();
+			_score_arg = _avatarScript.currentScore.ToString();
 		}
 		
 		if(_avatarScript.currentScore == 0)	_score_arg = string.Empty;

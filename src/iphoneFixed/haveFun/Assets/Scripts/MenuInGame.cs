@@ -78,11 +78,11 @@ public class MenuInGame : MonoBehaviour {
 				
 			}else{
 				GUI.skin = _config.menuSkin;
-				float _x = (Screen.width * 0.5f) - ((float)(_quitTexture.width) * 0.5f);
-				float _y = (Screen.height / 2) - ((float)(_quitTexture.height + space) * 0.5f);
-				Rect _buttonRect=new Rect(_x, _y,(float)(_quitTexture.width),(float)(_quitTexture.height));
+				float _x = (Screen.width * 0.5f) - (_quitTexture.width * 0.5f);
+				float _y = (Screen.height / 2) - ((_quitTexture.height + space) * 0.5f);
+				Rect _buttonRect=new Rect(_x, _y,_quitTexture.width,_quitTexture.height);
 				GUI.Box(_buttonRect, _quitTexture);
-				Rect _titleRect=new Rect(_x+25, _y+20,(float)((_quitTexture.width)-50),80);
+				Rect _titleRect=new Rect(_x+25, _y+20,_quitTexture.width-50,80);
 				GUI.Label(_titleRect,((string)dictionary["txtQut"]).ToUpper());
 				
 				Rect _buttonRectYes=new Rect((Screen.width * 0.5f)-(quitSpace * 0.5f)-113, _y+buttonQuitPosY,113f,48f);
@@ -134,11 +134,11 @@ public class MenuInGame : MonoBehaviour {
 			
 		}else{
 			GUI.skin = _config.menuSkin;
-			float _x = (Screen.width * 0.5f) - ((float)(_quitTexture.width) * 0.5f);
-			float _y = (Screen.height / 2) - ((float)(_quitTexture.height + space) * 0.5f);
-			Rect _buttonRect=new Rect(_x, _y,(float)(_quitTexture.width),(float)(_quitTexture.height));
+			float _x = (Screen.width * 0.5f) - (_quitTexture.width * 0.5f);
+			float _y = (Screen.height / 2) - ((_quitTexture.height + space) * 0.5f);
+			Rect _buttonRect=new Rect(_x, _y,_quitTexture.width,_quitTexture.height);
 			GUI.Box(_buttonRect, _quitTexture);
-			Rect _titleRect=new Rect(_x+25, _y+20,(float)((_quitTexture.width)-50),80);
+			Rect _titleRect=new Rect(_x+25, _y+20,_quitTexture.width-50,80);
 			GUI.Label(_titleRect,"DESEA SALIR?");
 			
 			Rect _buttonRectYes=new Rect((Screen.width * 0.5f)-(quitSpace * 0.5f)-113, _y+buttonQuitPosY,113f,48f);
