@@ -1,4 +1,4 @@
-// J24–J27: the lose and win screens, the contest entry form and the popup list.
+// The lose and win screens, the contest entry form and the popup list.
 using System;
 using System.Net.Sockets;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// J1–J8: the cover, the start-up objects, the page parameters, the texts, the plates and the loader.
+// The cover, the start-up objects, the page parameters, the texts, the plates and the loader.
 using System;
 using System.IO;
 using UnityEngine;

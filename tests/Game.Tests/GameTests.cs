@@ -1,4 +1,4 @@
-// J9–J18: the rail and its action scenes, shooting, reload, power-ups, hostage, props, enemies, timer, death and score.
+// The rail and its action scenes, shooting, reload, power-ups, hostage, props, enemies, timer, death and score.
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

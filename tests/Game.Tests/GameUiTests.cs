@@ -1,4 +1,4 @@
-// J19–J23: the HUD, the in-game menu, the sounds, the performance tweaker and the rail events on objects.
+// The HUD, the in-game menu, the sounds, the performance tweaker and the rail events on objects.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
